@@ -1,0 +1,77 @@
+using System;
+
+using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Support;
+using Syrofen.Water.PipeRenewalPlanner.EditorModel;
+using Syrofen.Support.Support;
+using Syrofen.Support.Units;
+using Syrofen.Mapping.Adapting;
+using Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections;
+
+namespace Syrofen.Water.PipeRenewalPlanner.Application
+{
+    public class CapacityCustomScalingUserControlModel : CustomScalingUserControlModelBase
+    {
+        public CapacityCustomScalingUserControlModel( IApplicationModel aapplicationModel, MainScoreListViewEditorModel editorModel )
+            : base( aapplicationModel, editorModel )
+        {
+        }
+
+        #region CustomScalingUserControlModelBase Methods and Properties
+
+        public override void InitializeScores( Syrofen.Framework.Adapting.ITableEditorModel tableModel )
+        {
+            DynamicUnitizedDomainFieldDefinition udfdMin = (DynamicUnitizedDomainFieldDefinition)MinimumFieldDefinition;
+            DynamicUnitizedDomainFieldDefinition udfdMax = (DynamicUnitizedDomainFieldDefinition)MaximumFieldDefinition;
+            double min = Convert.ToDouble( ( (BindingFieldDefinitionBase)udfdMin ).Value );
+            double max = Convert.ToDouble( ( (BindingFieldDefinitionBase)udfdMax ).Value );
+            int steps = Convert.ToInt32( StepsFieldDefinition.Value );
+
+            ( (CapacityScoreCollectionTableEditorModel)tableModel ).InitializeData( min, max, steps );
+
+        }
+
+        public override void InvertScores( ITableEditorModel tableModel )
+        {
+            ( (CapacityScoreCollectionTableEditorModel)tableModel ).Invert();
+        }
+
+        public override void CalculateRange( bool quick )
+        {
+
+            MainScoreEditorModel.CalculateVelocityRange( quick );
+        }
+
+        #endregion
+
+        public override IBindingFieldDefinition MinimumFieldDefinition
+        {
+            get { return MainScoreEditorModel.BindingFieldDefinitionNamed( "MainScore_CapacityMinimum" ); }
+        }
+
+        public override IBindingFieldDefinition MaximumFieldDefinition
+        {
+            get { return MainScoreEditorModel.BindingFieldDefinitionNamed( "MainScore_CapacityMaximum" ); }
+        }
+
+        public override IBindingFieldDefinition StepsFieldDefinition
+        {
+            get { return MainScoreEditorModel.BindingFieldDefinitionNamed( "MainScore_CapacitySteps" ); }
+        }
+
+        public override CollectionDomainFieldDefinition ScoreMappingFieldDefinition
+        {
+            get { return MainScoreEditorModel.FieldDefinitionNamed( "CapacityScoreCollection" ) as CollectionDomainFieldDefinition; }
+        }
+
+        public override IBindingFieldDefinition AboveRangeScoreFieldDefinition
+        {
+            get
+            {
+                return MainScoreEditorModel.BindingFieldDefinitionNamed("MainScore_CapacityAboveRangeScore");
+            }
+        }
+
+    }
+}

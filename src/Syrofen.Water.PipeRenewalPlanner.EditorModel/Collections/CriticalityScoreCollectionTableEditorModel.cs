@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Collections;
+using System.Windows.Forms;
+
+using Syrofen.Support.Units;
+using Syrofen.Support.User;
+using Syrofen.Support.Library;
+
+using Syrofen.Domain;
+using Syrofen.Framework.Application;
+using Syrofen.Domain.ModelingObjects;
+using Syrofen.Framework.Support;
+using Syrofen.Framework.Adapting;
+using Syrofen.Mapping.Adapting;
+using Syrofen.Framework.Manager;
+
+namespace Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections
+{
+	public class CriticalityScoreCollectionTableEditorModel : CollectionElementTableEditorModelBase
+	{
+		
+		public CriticalityScoreCollectionTableEditorModel( ICollectionFieldListManager aicflm, string stringName, NumericPresentationManager anpm ) : base( aicflm, stringName, anpm )
+		{
+
+		}
+
+		public void InitializeData( double min, double max, int steps )
+		{
+			//Clear existing-------------------&
+			if ( this.Count > 0 )
+			{
+				IList removedList = new ArrayList( this.Count );
+				for ( int i = 0; i < this.Count; i++ )
+				{
+					removedList.Add( i );
+				}
+				this.RemoveIndices( removedList );
+			}
+
+
+			DynamicUnitizedDomainFieldDefinition d_criticality = ( DynamicUnitizedDomainFieldDefinition ) this.FieldDefinitionNamed( "CriticalityScoreCollection_Criticality" );
+			DynamicUnitizedDomainFieldDefinition d_score = ( DynamicUnitizedDomainFieldDefinition ) this.FieldDefinitionNamed( "CriticalityScoreCollection_Score" );
+
+			if ( min < max )
+			{
+				int liIdx;
+				if ( steps == 1 )
+				{
+					liIdx = AddNew();
+					( ( FieldDefinitionBase ) d_criticality ).SetValueAt( liIdx, min );
+					( ( FieldDefinitionBase ) d_score ).SetValueAt( liIdx, 100.0 );
+				}
+				else
+				{
+					double interval = ( max - min ) / steps;
+					double weight = 100.0 / ( steps - 1 );
+					weight = d_score.NumericConversionHandler.ViewDoubleFromStorageDouble( weight );
+
+					for ( int i = 0; i < steps; i++ )
+					{
+						liIdx = AddNew();
+						( ( FieldDefinitionBase ) d_criticality ).SetValueAt( liIdx , d_criticality.NumericConversionHandler.StorageDoubleFromViewDouble( min + ( i + 1 ) * interval ));
+						( ( DomainFieldDefinitionBase ) d_score ).SetValue( liIdx, d_score.NumericConversionHandler.StorageDoubleFromViewDouble( i * weight ) );
+					}
+				}
+			}
+
+		}
+		public void Invert()
+		{
+			double[] existScores = new double[ this.Count ];
+			IPositioningFieldDefinition fdScore = ( IPositioningFieldDefinition ) this.FieldDefinitionNamed( "CriticalityScoreCollection_Score" );
+
+			for ( int i = 0; i < this.Count; i ++ )
+			{
+				existScores[ i ] = Convert.ToDouble( fdScore.GetValueAt( i ) );
+			}
+			existScores = ArrayLibrary.Reverse( existScores );
+			for ( int i = 0; i < this.Count; i ++ )
+			{
+				fdScore.SetValueAt( i, existScores[ i ] );
+			}
+		}
+
+
+		#region CollectionEditorModelBase Overrides
+		public override bool AllowNew
+		{
+			get
+			{
+				return true;
+			}
+		}
+		public override bool AllowEdit
+		{
+			get
+			{
+				return true;
+			}
+		}
+		public override bool AllowRemove
+		{
+			get
+			{
+				return true;
+			}
+		}
+		#endregion
+
+		#region CollectionElementTableEditorModelBase Overrides
+		protected override void InitializeFieldDefinitions()
+		{
+
+			//Unconditional=====================&
+			//---------Criticality---------------&
+			IField domainField = null;
+			domainField = CollectionFieldListManager.Field( "CriticalityScoreCollection_Criticality" );
+			FieldDefinitions.Add( new DynamicUnitizedDomainFieldDefinition( this, domainField, domainField.Name, ( ( IEditField ) domainField ).DefaultValue, this.NumericPresentationManager[ ( ( IDomainField ) domainField ).FieldType.NumericFormatterName ] ) );
+			//---------Score---------------------&
+			domainField = CollectionFieldListManager.Field( "CriticalityScoreCollection_Score" );
+			FieldDefinitions.Add( new DynamicUnitizedDomainFieldDefinition( this, domainField, domainField.Name, ( ( IEditField ) domainField ).DefaultValue, this.NumericPresentationManager[ ( ( IDomainField ) domainField ).FieldType.NumericFormatterName ] ) );
+
+		}
+		protected override void InitializeColumnDefinitions()
+		{
+			base.ColumnDefinitions.Add( new ColumnDefinition( FieldDefinitionNamed( "CriticalityScoreCollection_Criticality" ), 15 ) );
+			base.ColumnDefinitions.Add( new ColumnDefinition( FieldDefinitionNamed( "CriticalityScoreCollection_Score" ), 15 ) );
+
+		}
+		#endregion
+		
+	}
+}
