@@ -4,6 +4,7 @@ using System.Globalization;
 
 namespace Syrofen.Water.PipeRenewalPlanner.EditorModel {
 	using Support = Syrofen.Support.Support;
+	using Domain = Syrofen.Domain;
 
 	public class MainScoreListViewEditorModel : Framework.Adapting.DomainElementEditorModelBase, Framework.Adapting.IListViewEditorModel  {
 		#region Member Variables

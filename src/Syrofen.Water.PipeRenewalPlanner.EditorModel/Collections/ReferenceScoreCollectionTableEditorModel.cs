@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Windows.Forms;
 
+using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.Library;
 using Syrofen.Support.User;

@@ -1,0 +1,57 @@
+// Stand-in for the host application's framework: SyrofenUserControl (base of model-driven user controls). Plain in-memory replacement, not the real host.
+using System.Windows.Forms;
+using Syrofen.Framework.Application;
+
+namespace Syrofen.Framework.Windows.Forms.Components
+{
+	public class SyrofenUserControl : UserControl
+	{
+		private SyrofenUserControlModel m_model;
+		private object m_containerModel;
+		private bool m_loaded;
+
+		public SyrofenUserControlModel UserControlModel
+		{
+			get { return m_model; }
+		}
+
+		public object SyrofenContainerControlModel
+		{
+			get { return m_containerModel; }
+			set { m_containerModel = value; }
+		}
+
+		public void LoadUserControl(SyrofenUserControlModel model)
+		{
+			if (m_loaded)
+				UnloadUserControl();
+			m_model = model;
+			m_loaded = true;
+			InitializeBindings();
+			InitializeEvents();
+			InitializeText();
+			InitializeVisually();
+		}
+
+		public void UnloadUserControl()
+		{
+			if (!m_loaded)
+				return;
+			DisposeEvents();
+			m_loaded = false;
+			m_model = null;
+		}
+
+		public virtual void RefreshUserControl()
+		{
+			RefreshBoundControls();
+		}
+
+		protected virtual void InitializeBindings() { }
+		protected virtual void InitializeEvents() { }
+		protected virtual void DisposeEvents() { }
+		protected virtual void RefreshBoundControls() { }
+		protected virtual void InitializeText() { }
+		protected virtual void InitializeVisually() { }
+	}
+}
