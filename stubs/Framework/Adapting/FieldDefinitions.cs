@@ -97,6 +97,9 @@ namespace Syrofen.Framework.Adapting
 		{
 			if (a == null || b == null) return a == null ? (b == null ? 0 : -1) : 1;
 			if (IsNumber(a) && IsNumber(b)) return Convert.ToDouble(a).CompareTo(Convert.ToDouble(b));
+			double da, db;
+			if (a is string && b is string && double.TryParse((string)a, NumberStyles.Any, CultureInfo.CurrentCulture, out da)
+				&& double.TryParse((string)b, NumberStyles.Any, CultureInfo.CurrentCulture, out db)) return da.CompareTo(db);
 			if (a is string || b is string) return string.Compare(a.ToString(), b.ToString(), StringComparison.CurrentCultureIgnoreCase);
 			if (a.GetType() == b.GetType() && a is IComparable) return ((IComparable)a).CompareTo(b);
 			return string.Compare(a.ToString(), b.ToString(), StringComparison.CurrentCultureIgnoreCase);
@@ -387,7 +390,7 @@ namespace Syrofen.Framework.Adapting
 		public Type CollectionEditorType { get { return m_collectionEditorType; } }
 		public NumericPresentationManager NumericPresentationManager { get { return m_npm; } }
 
-		/// <summary>Table model of the current element's collection (null when no element is bound).</summary>
+		/// <summary>Table model of the current element's collection.</summary>
 		public new ITableEditorModel EditorModel
 		{
 			get
@@ -395,13 +398,14 @@ namespace Syrofen.Framework.Adapting
 				int id = IdAt(-1);
 				if (m_table != null && id == m_tableElementId) return m_table;
 				DropTable();
-				if (id < 0 || Attribute == null) return null;
-				object collection = Attribute.GetValue(id);
+				if (Attribute == null) return null;
+				// With no element bound the table shows an empty collection that is never written back.
+				object collection = id < 0 ? (Attribute is ICollectionField ? ((ICollectionField)Attribute).GetEmptyCollectionFieldListManager() : null) : Attribute.GetValue(id);
 				if (collection == null) return null;
 				m_table = NewTableEditorModelFor(collection);
 				m_tableElementId = id;
 				CollectionElementTableEditorModelBase cm = m_table as CollectionElementTableEditorModelBase;
-				if (cm != null)
+				if (cm != null && id >= 0)
 				{
 					ICollectionFieldListManager cflm = cm.CollectionFieldListManager;
 					cm.CommitAction = delegate { SetValue(id, cflm); };

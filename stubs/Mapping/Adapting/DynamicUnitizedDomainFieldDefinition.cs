@@ -1,5 +1,6 @@
 // Stand-in for the host application's framework: Syrofen.Mapping.Adapting (unitized field definition whose formatter and data type can change). Plain in-memory replacement, not the real host.
 using System;
+using System.Globalization;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -28,6 +29,23 @@ namespace Syrofen.Mapping.Adapting
 
 		public void SetNumericFormatter(NumericFormatter nf) { ReplaceNumericFormatter(nf); }
 		public void SetFieldDataType(FieldDataType dataType) { m_dataType = dataType; }
+
+		private bool DateView { get { return m_dataType == FieldDataType.DateTime || m_dataType == FieldDataType.Date; } }
+
+		/// <summary>When the data type was set to a date, values read as date text (storage stays OLE-automation doubles).</summary>
+		protected override object ReadValue(int id)
+		{
+			object v = base.ReadValue(id);
+			if (DateView && (v is double || v is DateTime)) return (NumericFormatter as DateTimeNumericFormatter ?? new DateTimeNumericFormatter()).Format(v);
+			return v;
+		}
+
+		protected override void WriteValue(int id, object value)
+		{
+			DateTime date;
+			if (DateView && value is string && DateTime.TryParse((string)value, CultureInfo.CurrentCulture, DateTimeStyles.None, out date)) value = date.ToOADate();
+			base.WriteValue(id, value);
+		}
 
 		protected override Type StoredType()
 		{
