@@ -6,6 +6,9 @@ using Syrofen.Support.Support;
 using Syrofen.Water.PipeRenewalPlanner.Application;
 using Syrofen.Water.PipeRenewalPlanner.Calculations;
 
+// The tests share the host's static state (current application, text tables, test permission): one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace PipeRenewalPlanner.Tests
 {
 	/// <summary>
