@@ -35,6 +35,15 @@ namespace PipeRenewalPlanner.Example
 
 			MainScoreEditorForm form = new MainScoreEditorForm(new MainScoreEditorFormModel(application, project));
 			application.UserInterface.OwnerWindow = form;
+			// The host's Edit > Undo / Redo (Ctrl+Z / Ctrl+Y) run the project's undo manager.
+			form.KeyPreview = true;
+			form.KeyDown += delegate(object sender, KeyEventArgs e)
+			{
+				if (e.Control && e.KeyCode == Keys.Z)
+					project.UndoManager.Undo();
+				else if (e.Control && e.KeyCode == Keys.Y)
+					project.UndoManager.Redo();
+			};
 			System.Windows.Forms.Application.Run(form);
 		}
 

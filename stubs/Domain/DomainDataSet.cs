@@ -46,7 +46,7 @@ namespace Syrofen.Domain
 			FieldTypeSpec spec = pipes.AddSpec("Physical_PipeDiameter", FieldDataType.Double, "Diameter", physical);
 			spec.NumericFormatterName = "diameter";
 			spec.StorageUnit(UnitConversionManager.UnitIndex.Diameter);
-			pipes.AddSpec("Physical_PipeMaterial", FieldDataType.String, "Material", physical);
+			pipes.AddSpec("Physical_PipeMaterial", FieldDataType.General, "Material", physical); // text of the kind the aspect field list keeps
 			pipes.AddSpec("Physical_InstallationYear", FieldDataType.Int32, "Installation Year", physical);
 			pipes.AddSpec("Physical_InstallationDate", FieldDataType.DateTime, "Installation Date", physical).Default = new DateTime(2000, 1, 1);
 			pipes.AddSpec("Physical_PipeStatus", FieldDataType.Int32, "Status", physical).Members =

@@ -190,7 +190,7 @@ namespace Syrofen.Support.Support
 			get { return s_current; }
 		}
 
-		/// <summary>The art of the host is not available: every key gets a blank (transparent) icon, 32x32 for keys ending in "32", else 16x16.</summary>
+		/// <summary>The art of the host is not available: every key gets a placeholder icon showing its first two letters, 32x32 for keys ending in "32", else 16x16.</summary>
 		public Icon this[string key]
 		{
 			get
@@ -199,15 +199,24 @@ namespace Syrofen.Support.Support
 				Icon icon;
 				if (!m_icons.TryGetValue(name, out icon))
 				{
-					icon = BlankIcon(name.EndsWith("32", StringComparison.Ordinal) ? 32 : 16);
+					icon = PlaceholderIcon(name.EndsWith("32", StringComparison.Ordinal) ? 32 : 16, name);
 					m_icons[name] = icon;
 				}
 				return icon;
 			}
 		}
 
-		private static Icon BlankIcon(int size)
+		private static Icon PlaceholderIcon(int size, string name)
 		{
+			Bitmap glyph = new Bitmap(size, size);
+			using (Graphics g = Graphics.FromImage(glyph))
+			using (Font font = new Font(FontFamily.GenericSansSerif, size * 0.6f, FontStyle.Regular, GraphicsUnit.Pixel))
+			{
+				g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.SingleBitPerPixelGridFit;
+				string text = name.Length == 0 ? string.Empty : char.ToUpperInvariant(name[0]) + name.Substring(1, Math.Min(1, name.Length - 1));
+				StringFormat centered = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
+				g.DrawString(text, font, Brushes.Black, new RectangleF(-2, 0, size + 4, size), centered);
+			}
 			int maskRow = ((size + 31) / 32) * 4;
 			int imageBytes = 40 + size * size * 4 + maskRow * size;
 			MemoryStream stream = new MemoryStream();
@@ -217,11 +226,17 @@ namespace Syrofen.Support.Support
 			w.Write((short)1); w.Write((short)32); w.Write(imageBytes); w.Write(22); // ICONDIRENTRY
 			w.Write(40); w.Write(size); w.Write(size * 2); w.Write((short)1); w.Write((short)32);
 			w.Write(0); w.Write(size * size * 4 + maskRow * size); w.Write(0); w.Write(0); w.Write(0); w.Write(0); // BITMAPINFOHEADER
-			w.Write(new byte[size * size * 4]);                                    // transparent pixels
 			byte[] mask = new byte[maskRow * size];
-			for (int i = 0; i < mask.Length; i++) mask[i] = 0xFF;
+			for (int y = size - 1, row = 0; y >= 0; y--, row++)                  // bottom-up BGRA pixels, AND mask
+				for (int x = 0; x < size; x++)
+				{
+					Color c = glyph.GetPixel(x, y);
+					w.Write(c.B); w.Write(c.G); w.Write(c.R); w.Write(c.A);
+					if (c.A == 0) mask[row * maskRow + x / 8] |= (byte)(0x80 >> (x % 8));
+				}
 			w.Write(mask);
 			w.Flush();
+			glyph.Dispose();
 			stream.Position = 0;
 			return new Icon(stream);
 		}

@@ -130,6 +130,12 @@ namespace Syrofen.Water.PipeRenewalPlanner.UserControls
 		#endregion
 
 		#region Protected Methods
+		/// <summary>Binds the map of the field set before loading, and tells which range controls it needs.</summary>
+		protected override void InitializeBindings()
+		{
+			RefreshBindings(SelectedDomainElementField);
+		}
+
 		protected override void InitializeText()
 		{
 			toolStripButtonNew.ToolTipText = TextManager.Current["toolBarButtonNew"];
@@ -161,6 +167,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.UserControls
 			if (name != null && ScoreMappingUserControlModel != null)
 			{
 				m_scoreTable = ScoreMappingUserControlModel.NewColorMappingTableEditorModel(name, field);
+				m_scoreTable.SetDynamicNumericFormatting(field);
 				if (m_scoreTable is EnumeratedScoreCollectionTableModel)
 					((EnumeratedScoreCollectionTableModel)m_scoreTable).EnumeratedField = field as IEnumeratedField;
 				if (m_scoreTable is ReferenceScoreCollectionTableModel)

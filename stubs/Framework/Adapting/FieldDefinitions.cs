@@ -448,13 +448,25 @@ namespace Syrofen.Framework.Adapting
 
 		private void Owner_PositionChanged(object sender, PositionEventArgs e)
 		{
-			if (m_table != null && IdAt(-1) != m_tableElementId) ResetEditorModel();
+			if (m_table != null && IdAt(-1) != m_tableElementId) LeaveTable();
+		}
+
+		// Moving to another element writes back the collection edited for the one left (when it is still there).
+		private void LeaveTable()
+		{
+			CollectionElementTableEditorModelBase left = m_table as CollectionElementTableEditorModelBase;
+			int leftId = m_tableElementId;
+			ResetEditorModel();
+			ElementEditorModelBase owner = OwnerModel as ElementEditorModelBase;
+			if (left != null && owner != null && owner.IndexOfElementId(leftId) >= 0) SetValue(leftId, left.CollectionFieldListManager);
 		}
 
 		private void Owner_ItemsChanged(object sender, ItemsChangedEventArgs e)
 		{
-			if (e.ChangeType == ItemChangeType.ChangeAll || e.ChangeType == ItemChangeType.ManagerReset || IdAt(-1) != m_tableElementId)
+			if (e.ChangeType == ItemChangeType.ChangeAll || e.ChangeType == ItemChangeType.ManagerReset)
 				ResetEditorModel();
+			else if (m_table != null && IdAt(-1) != m_tableElementId)
+				LeaveTable();
 		}
 	}
 

@@ -106,9 +106,11 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			set
 			{
 				m_inputBackColor = value;
-				Color c = value.IsEmpty ? SystemColors.Window : value;
-				m_text.BackColor = c;
-				m_combo.BackColor = c;
+				// Empty keeps the system colours, so a read-only text box shows greyed.
+				if (value.IsEmpty)
+					return;
+				m_text.BackColor = value;
+				m_combo.BackColor = value;
 			}
 		}
 
@@ -204,6 +206,15 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		{
 			base.OnResize(e);
 			LayoutChildren();
+		}
+
+		// A control shown again (e.g. its tab page selected) re-reads its field definition: the current element may
+		// have changed while it was hidden.
+		protected override void OnVisibleChanged(EventArgs e)
+		{
+			base.OnVisibleChanged(e);
+			if (Visible && m_fieldDefinition != null)
+				RefreshControls();
 		}
 
 		// Label | input | extra-edit button | unit label, by LabelWidthPercent / ControlWidthPercent / UnitWidth.

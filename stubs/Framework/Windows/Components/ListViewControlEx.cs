@@ -258,7 +258,8 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		#region Event handlers
 		private void Model_ItemsChanged(object sender, ItemsChangedEventArgs e)
 		{
-			Refill(true);
+			// A value written to a row does not move the selection: the rows are re-read without a position change.
+			Refill(e.ChangeType != ItemChangeType.ItemChanged);
 		}
 
 		private void Model_PositionChanged(object sender, PositionEventArgs e)

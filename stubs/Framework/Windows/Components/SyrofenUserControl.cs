@@ -47,6 +47,13 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			RefreshBoundControls();
 		}
 
+		// Mono scales only the place of a user control inside an auto-scaling form (its size was scaled before the
+		// form set it); scale its size too, as .NET does. Its children were scaled by its own auto-scaling.
+		protected override void ScaleControl(System.Drawing.SizeF factor, BoundsSpecified specified)
+		{
+			base.ScaleControl(factor, specified == BoundsSpecified.Location ? BoundsSpecified.All : specified);
+		}
+
 		protected virtual void InitializeBindings() { }
 		protected virtual void InitializeEvents() { }
 		protected virtual void DisposeEvents() { }

@@ -158,7 +158,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 				m_fields.Clear();
 				if (m_model == null)
 					return;
-				int charWidth = Math.Max(6, TextRenderer.MeasureText("0", m_grid.Font).Width - 4);
+				int charWidth = Math.Max(6, TextRenderer.MeasureText("0", m_grid.Font, Size.Empty, TextFormatFlags.NoPadding).Width);
 				IFlexGridTableEditorModel flexModel = m_model as IFlexGridTableEditorModel;
 				if (flexModel != null && flexModel.RowHeaderColumnWidthInCharacters > 0)
 					m_grid.RowHeadersWidth = Math.Max(30, flexModel.RowHeaderColumnWidthInCharacters * charWidth);
