@@ -8,7 +8,6 @@ namespace Syrofen.Calculations.Support
 	{
 		Fatal,
 		Warning,
-		Info,
 	}
 
 	public class UserNotification
@@ -32,8 +31,6 @@ namespace Syrofen.Calculations.Support
 
 	public class UserNotificationCollection : List<UserNotification>
 	{
-		public UserNotificationCollection() { }
-		public UserNotificationCollection(IEnumerable<UserNotification> notifications) : base(notifications) { }
 	}
 
 	public class EngineFatalErrorException : Exception

@@ -98,7 +98,7 @@ namespace Syrofen.Domain
 			INumericalEngine numericalEngine = engine as INumericalEngine;
 			if (numericalEngine == null) throw new ArgumentException("A numerical engine must implement INumericalEngine.", "engine");
 			m_engines[name] = numericalEngine;
-			if (m_type.NumericalEngineType(name) == null) m_type.Engine(name);
+			m_type.Engine(name);
 		}
 
 		public bool Exists(int id)
@@ -179,9 +179,6 @@ namespace Syrofen.Domain
 		private void ReadField(FieldTypeSpec spec, XmlElement field)
 		{
 			spec.NumericFormatterName = Attribute(field, "Formatter") ?? "general";
-			string unit = Attribute(field, "Unit");
-			UnitConversionManager.UnitIndex unitIndex;
-			if (unit != null && Enum.TryParse(unit, true, out unitIndex)) spec.StorageUnit(unitIndex);
 			if (Attribute(field, "Category") != null) spec.Category = Attribute(field, "Category");
 			if (Attribute(field, "Reference") != null) spec.ReferenceTypeName = Attribute(field, "Reference");
 			if (spec.DataType != FieldDataType.Collection && Attribute(field, "Default") != null)
@@ -196,11 +193,8 @@ namespace Syrofen.Domain
 			switch (type)
 			{
 				case FieldDataType.Boolean: return bool.Parse(text);
-				case FieldDataType.Double:
-				case FieldDataType.Float: return double.Parse(text, CultureInfo.InvariantCulture);
-				case FieldDataType.Int32:
-				case FieldDataType.Int64: return long.Parse(text, CultureInfo.InvariantCulture);
-				case FieldDataType.Date:
+				case FieldDataType.Double: return double.Parse(text, CultureInfo.InvariantCulture);
+				case FieldDataType.Int32: return long.Parse(text, CultureInfo.InvariantCulture);
 				case FieldDataType.DateTime: return DateTime.Parse(text, CultureInfo.InvariantCulture);
 				default: return text;
 			}

@@ -56,9 +56,7 @@ namespace Syrofen.Domain
 			{
 				case FieldDataType.Boolean: return false;
 				case FieldDataType.Double: return 0.0;
-				case FieldDataType.Float: return 0f;
 				case FieldDataType.Int32: return 0;
-				case FieldDataType.Int64: return 0L;
 				case FieldDataType.String: return string.Empty;
 				default: return null;
 			}
@@ -74,11 +72,8 @@ namespace Syrofen.Domain
 					return list != null ? list.Clone() : new CollectionFieldListManager(this, dataSet);
 				case FieldDataType.Boolean: return value == null ? false : Convert.ToBoolean(value, CultureInfo.InvariantCulture);
 				case FieldDataType.Double: return value == null ? double.NaN : Convert.ToDouble(value, CultureInfo.InvariantCulture);
-				case FieldDataType.Float: return value == null ? float.NaN : Convert.ToSingle(value, CultureInfo.InvariantCulture);
 				case FieldDataType.Int32: return value == null ? 0 : Convert.ToInt32(value, CultureInfo.InvariantCulture);
-				case FieldDataType.Int64: return value == null ? 0L : Convert.ToInt64(value, CultureInfo.InvariantCulture);
 				case FieldDataType.String: return value == null ? string.Empty : Convert.ToString(value, CultureInfo.InvariantCulture);
-				case FieldDataType.Date:
 				case FieldDataType.DateTime:
 					if (value == null || value is DateTime) return value;
 					if (value is double) return DateTime.FromOADate((double)value);
@@ -274,7 +269,7 @@ namespace Syrofen.Domain
 		public HmIDCollection SelectElementIDs(SortContextCollection sort, FilterContextCollection filter)
 		{
 			IEnumerable<int> rows = Enumerable.Range(0, m_rows.Count).Where(i => filter == null || filter.Matches(i));
-			return sort == null ? new HmIDCollection(rows) : sort.Apply(rows);
+			return new HmIDCollection(rows);
 		}
 
 		public int Count
@@ -324,7 +319,7 @@ namespace Syrofen.Domain
 		internal static DataField Create(FieldTypeSpec spec, DomainDataSet dataSet, IFieldStore store)
 		{
 			store = store ?? spec.Store;
-			bool numeric = spec.DataType == FieldDataType.Double || spec.DataType == FieldDataType.Float;
+			bool numeric = spec.DataType == FieldDataType.Double;
 			if (spec.Results != null) return numeric ? new UnitizedResultField(spec, dataSet) : new ResultField(spec, dataSet);
 			if (spec.DataType == FieldDataType.Collection) return new CollectionDataField(spec, dataSet, store);
 			if (spec.AlternativeType != null)
@@ -498,7 +493,6 @@ namespace Syrofen.Domain
 		private ResultStore Store { get { return Spec.Results; } }
 
 		public string ResultRecordTypeName { get { return Spec.Record.Name; } }
-		public string NumericalEngineName { get { return Spec.Record.EngineName; } }
 
 		public bool HasResults(int scenarioId)
 		{

@@ -13,10 +13,8 @@ namespace Syrofen.Domain
 		IField ModelingElementField(string name);
 		HmIDCollection SelectElementIDs(SortContextCollection sort, FilterContextCollection filter);
 		int ElementTypeID { get; }
-		string ElementTypeName { get; }
 		HmIDCollection ElementIDs();
 		object Element(int id);
-		int Count { get; }
 		int Add();
 		void Delete(int id);
 		int Copy(int id);
@@ -166,7 +164,7 @@ namespace Syrofen.Domain
 	public interface IAlternativeField : IField
 	{
 		/// <summary>0 = follow the active scenario's alternative.</summary>
-		int ActiveAlternativeID { get; set; }
+		int ActiveAlternativeID { set; }
 		AlternativeTypeInfo AlternativeType { get; }
 	}
 
@@ -174,7 +172,6 @@ namespace Syrofen.Domain
 	{
 		bool HasResults(int scenarioId);
 		string ResultRecordTypeName { get; }
-		string NumericalEngineName { get; }
 	}
 
 	public interface IResultNonTimeVariantField : IResultField
@@ -238,7 +235,6 @@ namespace Syrofen.Domain
 		Alternative = 3,
 		SelectionSet = 4,
 		Pipe = 69,
-		Zone = 70,
 		dmetModelingPipe = Pipe,
 	}
 
@@ -253,7 +249,6 @@ namespace Syrofen.Domain
 	{
 		ElementID,
 		Label,
-		Notes,
 	}
 
 	public enum AlternativeType
@@ -264,25 +259,18 @@ namespace Syrofen.Domain
 
 	public enum ResultRecordType
 	{
-		IdahoPipeResults,
 		IdahoPipeLengthResults,
-		PipeBreakResults,
-		HmiPipeResultRecord,
-		HmiScenarioResultRecord,
 		MainScoreResults,
 	}
 
 	public enum NumericalEngineType
 	{
 		EpaNetEngine,
-		PipeBreakNumericalEngine,
-		CriticalityNumericalEngine,
 		MainScoreNumericalEngine,
 	}
 
 	public enum FlexTableContentType
 	{
-		Pipe = 69,
 		MainScorePipeResults = 1149,
 	}
 
@@ -312,11 +300,6 @@ namespace Syrofen.Domain
 			m_filters.Add(new KeyValuePair<IField, KeyValuePair<ComparisonOperator, object>>(field, new KeyValuePair<ComparisonOperator, object>(op, value)));
 		}
 
-		public int Count
-		{
-			get { return m_filters.Count; }
-		}
-
 		internal bool Matches(int id)
 		{
 			foreach (var filter in m_filters)
@@ -333,37 +316,6 @@ namespace Syrofen.Domain
 
 	public class SortContextCollection
 	{
-		private readonly List<KeyValuePair<IField, bool>> m_sorts = new List<KeyValuePair<IField, bool>>();
-
-		public void Add(IField field, bool ascending)
-		{
-			m_sorts.Add(new KeyValuePair<IField, bool>(field, ascending));
-		}
-
-		public int Count
-		{
-			get { return m_sorts.Count; }
-		}
-
-		internal HmIDCollection Apply(IEnumerable<int> ids)
-		{
-			List<int> list = new List<int>(ids);
-			if (m_sorts.Count > 0)
-			{
-				Dictionary<int, int> order = new Dictionary<int, int>();
-				for (int i = 0; i < list.Count; i++) order[list[i]] = i;
-				list.Sort(delegate (int a, int b)
-				{
-					foreach (var sort in m_sorts)
-					{
-						int c = ValueComparer.Compare(sort.Key.GetValue(a), sort.Key.GetValue(b));
-						if (c != 0) return sort.Value ? c : -c;
-					}
-					return order[a].CompareTo(order[b]);
-				});
-			}
-			return new HmIDCollection(list);
-		}
 	}
 
 	internal static class ValueComparer
@@ -426,11 +378,6 @@ namespace Syrofen.Domain
 		public void EndSchemaEdit()
 		{
 			if (m_level > 0) m_level--;
-		}
-
-		public int SchemaEditLevel
-		{
-			get { return m_level; }
 		}
 	}
 

@@ -63,7 +63,7 @@ namespace Syrofen.Domain
 		public HmIDCollection SelectElementIDs(SortContextCollection sort, FilterContextCollection filter)
 		{
 			IEnumerable<int> ids = m_ids.Where(id => filter == null || filter.Matches(id)).ToList();
-			return sort == null ? new HmIDCollection(ids) : sort.Apply(ids);
+			return new HmIDCollection(ids);
 		}
 
 		public HmIDCollection ElementIDs()
@@ -98,7 +98,6 @@ namespace Syrofen.Domain
 			foreach (FieldTypeSpec spec in Specs) spec.Store.Remove(id);
 			foreach (FieldTypeSpec spec in DataSet.ResultSpecsFor(ElementTypeID))
 				foreach (var values in spec.Results.Values.Values) values.Remove(id);
-			RemoveExtra(id);
 			DataSet.Unregister(id);
 			OnDeleted(id);
 		}
@@ -108,14 +107,13 @@ namespace Syrofen.Domain
 			int copy = Add();
 			foreach (FieldTypeSpec spec in Specs)
 				if (!spec.IsElementId) spec.Store.Restore(copy, spec.Store.Capture(id));
-			CopyExtra(id, copy);
 			return copy;
 		}
 
 		public object CaptureElement(int id)
 		{
 			if (!Exists(id)) return null;
-			ElementSnapshot snapshot = new ElementSnapshot { Id = id, Index = m_ids.IndexOf(id), Extra = CaptureExtra(id) };
+			ElementSnapshot snapshot = new ElementSnapshot { Id = id, Index = m_ids.IndexOf(id) };
 			foreach (FieldTypeSpec spec in Specs) snapshot.Values[spec] = spec.Store.Capture(id);
 			foreach (FieldTypeSpec spec in DataSet.ResultSpecsFor(ElementTypeID))
 			{
@@ -145,15 +143,10 @@ namespace Syrofen.Domain
 					values[s.Id] = scenario.Value;
 				}
 			}
-			RestoreExtra(s.Id, s.Extra);
 		}
 
 		protected virtual void OnAdded(int id) { }
 		protected virtual void OnDeleted(int id) { }
-		protected virtual object CaptureExtra(int id) { return null; }
-		protected virtual void RestoreExtra(int id, object extra) { }
-		protected virtual void RemoveExtra(int id) { }
-		protected virtual void CopyExtra(int fromId, int toId) { RestoreExtra(toId, CaptureExtra(fromId)); }
 
 		public override string ToString()
 		{
@@ -164,7 +157,6 @@ namespace Syrofen.Domain
 		{
 			public int Id;
 			public int Index;
-			public object Extra;
 			public readonly Dictionary<FieldTypeSpec, object> Values = new Dictionary<FieldTypeSpec, object>();
 			public readonly Dictionary<FieldTypeSpec, Dictionary<int, object>> Results = new Dictionary<FieldTypeSpec, Dictionary<int, object>>();
 		}
@@ -198,22 +190,6 @@ namespace Syrofen.Domain
 		{
 			List<int> ids;
 			return m_members.TryGetValue(id, out ids) ? new HmIDCollection(ids.Where(DataSet.Exists)) : new HmIDCollection();
-		}
-
-		protected override object CaptureExtra(int id)
-		{
-			List<int> ids;
-			return m_members.TryGetValue(id, out ids) ? new List<int>(ids) : null;
-		}
-
-		protected override void RestoreExtra(int id, object extra)
-		{
-			if (extra != null) m_members[id] = new List<int>((List<int>)extra);
-		}
-
-		protected override void RemoveExtra(int id)
-		{
-			m_members.Remove(id);
 		}
 	}
 
@@ -296,29 +272,8 @@ namespace Syrofen.Domain
 
 		protected override void OnDeleted(int id)
 		{
-			if (m_active == id) m_active = Count > 0 ? ElementIDs()[0] : 0;
-		}
-
-		protected override object CaptureExtra(int id)
-		{
-			Dictionary<int, int> map;
-			return m_alternatives.TryGetValue(id, out map) ? new Dictionary<int, int>(map) : null;
-		}
-
-		protected override void RestoreExtra(int id, object extra)
-		{
-			if (extra != null) m_alternatives[id] = new Dictionary<int, int>((Dictionary<int, int>)extra);
-		}
-
-		protected override void RemoveExtra(int id)
-		{
 			m_alternatives.Remove(id);
-		}
-
-		protected override void CopyExtra(int fromId, int toId)
-		{
-			foreach (AlternativeTypeInfo type in DataSet.AlternativeTypes)
-				DataSet.CopyAlternativeValues(type.Id, AlternativeOf(fromId, type.Id), AlternativeOf(toId, type.Id));
+			if (m_active == id) m_active = Count > 0 ? ElementIDs()[0] : 0;
 		}
 	}
 

@@ -1,5 +1,4 @@
 // Stand-in for the host application's framework: Syrofen.Drawing.Control.EditorModel.Domain (table editor model over the elements of a domain element type, e.g. pipes). Plain in-memory replacement, not the real host.
-using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
@@ -11,26 +10,16 @@ using Syrofen.Support.Units;
 namespace Syrofen.Drawing.Control.EditorModel.Domain
 {
 	/// <summary>Editor model over a domain element type's elements with definitions for its supported fields and results.</summary>
-	public class GraphicalDomainElementEditorModelBase : SelectableDomainElementTableEditorModelBase
+	public abstract class GraphicalDomainElementEditorModelBase : SelectableDomainElementTableEditorModelBase
 	{
 		private readonly FieldDefinitionCollection m_resultFieldDefinitions = new FieldDefinitionCollection();
 		private readonly FieldDefinitionCollection m_fieldDefinitionsUDX = new FieldDefinitionCollection();
-		private readonly int m_contentType;
-		private readonly IApplicationModel m_applicationModel;
-		private readonly object m_context;
 
 		public GraphicalDomainElementEditorModelBase(string name, int contentType, IModelingElementManager manager, NumericPresentationManager npm,
 			DomainElementEventChannel channel, UndoManager undoManager, IDomainProject project, IApplicationModel applicationModel, object context)
 			: base(name, manager.ElementTypeID, manager, npm, channel, undoManager, project)
 		{
-			m_contentType = contentType;
-			m_applicationModel = applicationModel;
-			m_context = context;
 		}
-
-		public int ContentType { get { return m_contentType; } }
-		public IApplicationModel ApplicationModel { get { return m_applicationModel; } }
-		public object Context { get { return m_context; } }
 
 		/// <summary>The rows (element ids) in display order.</summary>
 		public HmIDCollection ElementIds
@@ -47,8 +36,8 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 		public FieldDefinitionCollection ResultFieldDefinitions { get { return m_resultFieldDefinitions; } }
 		public FieldDefinitionCollection FieldDefinitionsUDX { get { return m_fieldDefinitionsUDX; } }
 
-		/// <summary>Name of the field flagging elements with calculation messages (none here).</summary>
-		protected virtual string HasCalculationMessagesNowFieldName { get { return string.Empty; } }
+		/// <summary>Name of the field flagging elements with calculation messages.</summary>
+		protected abstract string HasCalculationMessagesNowFieldName { get; }
 
 		/// <summary>Element id and label, then one definition per supported field (results also go to ResultFieldDefinitions).</summary>
 		protected override void InitializeFieldDefinitions()
@@ -63,11 +52,6 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 				if (field is IResultNonTimeVariantField)
 				{
 					fd = new UnitizedResultNonTimeVariantFieldDefinitionBase(this, (IResultNonTimeVariantField)field, scenarios, nf);
-					m_resultFieldDefinitions.Add(fd);
-				}
-				else if (field is IResultField)
-				{
-					fd = new ResultFieldDefinitionBase(this, (IResultField)field, scenarios, field.Name, field.Label);
 					m_resultFieldDefinitions.Add(fd);
 				}
 				else
@@ -90,30 +74,15 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 		}
 
 		/// <summary>The field to present for a domain element field of an alternative type.</summary>
-		protected virtual IField DomainElementField(string name, string alternativeTypeName)
-		{
-			IDomainElementManager dem = Manager as IDomainElementManager;
-			return dem == null ? null : dem.DomainElementField(name, alternativeTypeName);
-		}
+		protected abstract IField DomainElementField(string name, string alternativeTypeName);
 
 		/// <summary>The manager's supported fields followed by its supported result fields.</summary>
 		protected virtual FieldCollection GetSupportedFieldsCollection()
 		{
 			FieldCollection fields = new FieldCollection();
-			IDomainElementManager dem = Manager as IDomainElementManager;
-			if (dem != null)
-			{
-				fields.AddRange(dem.SupportedFields());
-				fields.AddRange(dem.SupportedResultFields());
-			}
-			else
-			{
-				foreach (string n in new[] { "ElementID", "Label", "Notes" })
-				{
-					IField f = Manager.ModelingElementField(n);
-					if (f != null) fields.Add(f);
-				}
-			}
+			IDomainElementManager dem = (IDomainElementManager)Manager;
+			fields.AddRange(dem.SupportedFields());
+			fields.AddRange(dem.SupportedResultFields());
 			return fields;
 		}
 	}

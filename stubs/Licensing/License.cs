@@ -5,22 +5,15 @@ namespace Syrofen.LicensingFacade
 	public class LicensedProduct
 	{
 		private readonly int m_id;
-		private readonly string m_name;
 
-		public LicensedProduct(int id, string name)
+		public LicensedProduct(int id)
 		{
 			m_id = id;
-			m_name = name;
 		}
 
 		public int ID
 		{
 			get { return m_id; }
-		}
-
-		public string Name
-		{
-			get { return m_name; }
 		}
 	}
 
@@ -28,13 +21,11 @@ namespace Syrofen.LicensingFacade
 	{
 		private readonly LicensedProduct m_product;
 		private readonly bool m_isGranted;
-		private readonly int m_requestedProductId;
 
-		public ActiveLicense(LicensedProduct product, bool isGranted, int requestedProductId)
+		public ActiveLicense(LicensedProduct product, bool isGranted)
 		{
 			m_product = product;
 			m_isGranted = isGranted;
-			m_requestedProductId = requestedProductId;
 		}
 
 		// The product the licence was granted for (the "no product" entry, id 0, when nothing was granted).
@@ -47,23 +38,16 @@ namespace Syrofen.LicensingFacade
 		{
 			get { return m_isGranted; }
 		}
-
-		public int RequestedProductId
-		{
-			get { return m_requestedProductId; }
-		}
 	}
 
 	internal static class LicenseServer
 	{
-		private static readonly LicensedProduct s_noProduct = new LicensedProduct(0, string.Empty);
+		private static readonly LicensedProduct s_noProduct = new LicensedProduct(0);
 
 		// No licence server is reachable from the stand-in, so nothing is ever granted.
-		public static ActiveLicense CheckOut(int productId, string displayVersion, out string message)
+		public static ActiveLicense CheckOut()
 		{
-			message = string.Format("No licence was granted for product {0} (version {1}): no licence server is available.",
-				productId, displayVersion);
-			return new ActiveLicense(s_noProduct, false, productId);
+			return new ActiveLicense(s_noProduct, false);
 		}
 	}
 }

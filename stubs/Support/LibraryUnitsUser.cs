@@ -31,9 +31,6 @@ namespace Syrofen.Support.Library
 	public enum HmTraceLevel
 	{
 		Error,
-		Warning,
-		Info,
-		Verbose,
 	}
 
 	public static class TraceLibrary
@@ -62,15 +59,12 @@ namespace Syrofen.Support.Units
 			Velocity = 6,
 			HeadlossGradient = 7,
 			Percent = 8,
-			Score = 9,
 			UserUndefined252 = 252,
 		}
 	}
 
 	public class NumericFormatter
 	{
-		public NumericFormatter() : this(string.Empty, 2) { }
-
 		public NumericFormatter(string unitLabel, int decimals)
 		{
 			UnitLabel = unitLabel ?? string.Empty;

@@ -59,10 +59,9 @@ namespace Syrofen.Support.Support
 		IsNumeric = Double,
 	}
 
-	/// <summary>How IEditField.SetValues applies its value: Set writes it to every element.</summary>
+	/// <summary>How IEditField.SetValues applies its value (the stand-in writes it to every element).</summary>
 	public enum SetValuesOperation
 	{
-		Set = 0,
 	}
 
 	public class HmIDCollection : List<int>, IDisposable
@@ -84,7 +83,7 @@ namespace Syrofen.Support.Support
 	public class TextManager
 	{
 		private static readonly TextManager s_current = new TextManager();
-		private readonly List<object> m_tables = new List<object>();
+		private readonly List<ResourceManager> m_tables = new List<ResourceManager>();
 
 		public static TextManager Current
 		{
@@ -92,11 +91,6 @@ namespace Syrofen.Support.Support
 		}
 
 		public void Register(ResourceManager table)
-		{
-			if (table != null && !m_tables.Contains(table)) m_tables.Insert(0, table);
-		}
-
-		public void Register(IDictionary<string, string> table)
 		{
 			if (table != null && !m_tables.Contains(table)) m_tables.Insert(0, table);
 		}
@@ -119,19 +113,11 @@ namespace Syrofen.Support.Support
 		private string Lookup(string key)
 		{
 			if (key == null) return null;
-			foreach (object table in m_tables)
+			foreach (ResourceManager rm in m_tables)
 			{
 				string text = null;
-				ResourceManager rm = table as ResourceManager;
-				if (rm != null)
-				{
-					try { text = rm.GetString(key, CultureInfo.CurrentUICulture); }
-					catch (MissingManifestResourceException) { text = null; }
-				}
-				else
-				{
-					((IDictionary<string, string>)table).TryGetValue(key, out text);
-				}
+				try { text = rm.GetString(key, CultureInfo.CurrentUICulture); }
+				catch (MissingManifestResourceException) { text = null; }
 				if (text != null) return text;
 			}
 			return null;
@@ -152,12 +138,10 @@ namespace Syrofen.Support.Support
 		{
 			Key = key;
 			Value = value;
-			StringType = type;
 		}
 
 		public object Key { get; set; }
 		public object Value { get; set; }
-		public DictionaryEntryExStringType StringType { get; private set; }
 
 		public override string ToString()
 		{

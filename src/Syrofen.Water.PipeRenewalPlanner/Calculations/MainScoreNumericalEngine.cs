@@ -345,7 +345,8 @@ namespace Syrofen.Water.PipeRenewalPlanner.Calculations
 				rawScores[pipeID] = 0;
 				for (int index = 0; index < map.Count; index++)
 				{
-					if (object.Equals(Convert.ChangeType(mapValues.GetValue(index), value.GetType()), value))
+					object mapValue = mapValues.GetValue(index);
+					if (mapValue != null && object.Equals(Convert.ChangeType(mapValue, value.GetType()), value))
 					{
 						rawScores[pipeID] = Convert.ToDouble(mapScores.GetValue(index));
 						break;

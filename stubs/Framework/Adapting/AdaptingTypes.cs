@@ -19,15 +19,9 @@ namespace Syrofen.Framework.Adapting
 
 	public class ItemsChangedEventArgs : EventArgs
 	{
-		public ItemsChangedEventArgs(ItemChangeType type) : this(type, null) { }
-		public ItemsChangedEventArgs(ItemChangeType type, IList indices)
-		{
-			ChangeType = type;
-			Indices = indices ?? new ArrayList();
-		}
+		public ItemsChangedEventArgs(ItemChangeType type) { ChangeType = type; }
+		public ItemsChangedEventArgs(ItemChangeType type, IList indices) : this(type) { }
 		public ItemChangeType ChangeType { get; private set; }
-		/// <summary>Positions concerned by the change (empty when the whole list changed).</summary>
-		public IList Indices { get; private set; }
 	}
 
 	public class PositionEventArgs : EventArgs
@@ -38,14 +32,10 @@ namespace Syrofen.Framework.Adapting
 
 	public class ComboSelectionCommittedEventArgs : EventArgs
 	{
-		public ComboSelectionCommittedEventArgs() { }
-		public ComboSelectionCommittedEventArgs(object selectedValue) { SelectedValue = selectedValue; }
-		public object SelectedValue { get; private set; }
 	}
 
 	public interface IElementEditorModel
 	{
-		int Position { get; }
 		int ElementId { get; }
 		int ElementIdAt(int position);
 		int Count { get; }
@@ -89,10 +79,9 @@ namespace Syrofen.Framework.Adapting
 	public interface IFieldDefinition : INamable
 	{
 		new string Name { get; }
-		string Label { get; set; }
-		ReadOnlyDelegate ReadOnlyDelegate { get; set; }
+		string Label { get; }
+		ReadOnlyDelegate ReadOnlyDelegate { set; }
 		CommandItemCollection ExtraEditCommands { get; }
-		NumericFormatter NumericFormatter { get; }
 	}
 
 	public interface IPositioningFieldDefinition
@@ -119,7 +108,6 @@ namespace Syrofen.Framework.Adapting
 	public interface IDomainFieldDefinition
 	{
 		object GetValue(int id);
-		void SetValue(int id, object value);
 	}
 
 	public interface IChoiceFieldDefinition
@@ -127,7 +115,6 @@ namespace Syrofen.Framework.Adapting
 		IList GetChoicesAt(int position);
 		string ChoiceDisplayMember { get; }
 		string ChoiceValueMember { get; }
-		bool PickOnly { get; }
 	}
 
 	/// <summary>Editor models implement this so their field definitions can report writes.</summary>
@@ -150,17 +137,12 @@ namespace Syrofen.Framework.Adapting
 	public class CommandItemCollection : CollectionBase
 	{
 		public int Add(CommandItem item) { return List.Add(item); }
-		public void Remove(CommandItem item) { List.Remove(item); }
-		public bool Contains(CommandItem item) { return List.Contains(item); }
 		public CommandItem this[int index] { get { return (CommandItem)List[index]; } }
 	}
 
 	public class FieldDefinitionCollection : CollectionBase
 	{
 		public int Add(IFieldDefinition fd) { return List.Add(fd); }
-		public void Remove(IFieldDefinition fd) { List.Remove(fd); }
-		public bool Contains(IFieldDefinition fd) { return List.Contains(fd); }
-		public int IndexOf(IFieldDefinition fd) { return List.IndexOf(fd); }
 		public IFieldDefinition this[int index] { get { return (IFieldDefinition)List[index]; } }
 
 		public IFieldDefinition Named(string name)
@@ -178,17 +160,13 @@ namespace Syrofen.Framework.Adapting
 	public class FieldNumericConversionHandler
 	{
 		private readonly Func<NumericFormatter> m_formatter;
-		private readonly double m_factor;
 
-		public FieldNumericConversionHandler(Func<NumericFormatter> formatter) : this(formatter, 1.0) { }
-		public FieldNumericConversionHandler(Func<NumericFormatter> formatter, double factor)
+		public FieldNumericConversionHandler(Func<NumericFormatter> formatter)
 		{
 			m_formatter = formatter;
-			m_factor = factor;
 		}
-		public double ConversionFactor { get { return m_factor; } }
-		public double ViewDoubleFromStorageDouble(double value) { return value * m_factor; }
-		public double StorageDoubleFromViewDouble(double value) { return value / m_factor; }
+		public double ViewDoubleFromStorageDouble(double value) { return value; }
+		public double StorageDoubleFromViewDouble(double value) { return value; }
 		public string ViewStringFromStorageDouble(double value)
 		{
 			NumericFormatter nf = m_formatter == null ? null : m_formatter();

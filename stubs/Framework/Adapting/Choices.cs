@@ -46,8 +46,6 @@ namespace Syrofen.Framework.Adapting
 			m_format = format;
 		}
 
-		public IModelingElementManager Manager { get { return m_manager; } }
-
 		public IList AvailableChoices(IFieldDefinition fd, int id)
 		{
 			ArrayList list = new ArrayList();

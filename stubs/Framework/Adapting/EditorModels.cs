@@ -70,15 +70,8 @@ namespace Syrofen.Framework.Adapting
 		public virtual bool AllowEdit { get { return true; } }
 		public virtual bool AllowRemove { get { return true; } }
 
-		public abstract int AddNew();
-		public abstract void RemoveIndices(IList indices);
-		public virtual int Commit() { return 0; }
-
 		/// <summary>Run by Commit of a collection table model: writes the collection back to its owner element.</summary>
 		internal Action CommitAction { get; set; }
-
-		public IFieldDefinition SortFieldDefinition { get { return m_sortField; } }
-		public bool SortAscending { get { return m_sortAscending; } }
 
 		internal void SetSort(IFieldDefinition fieldDefinition, bool ascending)
 		{
@@ -144,8 +137,7 @@ namespace Syrofen.Framework.Adapting
 
 		void IFieldDefinitionHost.NotifyValueWritten(IFieldDefinition fd, int elementId)
 		{
-			int p = m_rowIds.IndexOf(elementId);
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemChanged, p >= 0 ? new ArrayList { p } : null));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemChanged));
 		}
 	}
 
@@ -214,13 +206,13 @@ namespace Syrofen.Framework.Adapting
 		}
 
 		/// <summary>Adds a new element (undoable) and selects it; returns its position.</summary>
-		public override int AddNew()
+		public virtual int AddNew()
 		{
 			string label = NextElementLabel();
 			int id = m_manager.Add();
 			SetLabel(id, label);
 			InitializeNewElement(id);
-			RecordCreation(id, "New " + label);
+			RecordCreation(id);
 			return Position;
 		}
 
@@ -232,11 +224,11 @@ namespace Syrofen.Framework.Adapting
 			int id = m_manager.Copy(elementId);
 			SetLabel(id, label);
 			InitializeCopiedElement(id);
-			RecordCreation(id, "Duplicate " + label);
+			RecordCreation(id);
 		}
 
 		/// <summary>Removes the elements at the positions (undoable).</summary>
-		public override void RemoveIndices(IList indices)
+		public virtual void RemoveIndices(IList indices)
 		{
 			HmIDCollection ids = ConvertIndicesToIds(indices);
 			if (ids.Count == 0) return;
@@ -257,16 +249,14 @@ namespace Syrofen.Framework.Adapting
 		}
 
 		/// <summary>Values are written as they are edited; Commit writes back the collection tables being edited and tells everyone that the current element was updated.</summary>
-		public override int Commit()
+		public virtual int Commit()
 		{
 			foreach (IFieldDefinition fd in FieldDefinitions)
 			{
 				CollectionDomainFieldDefinition cfd = fd as CollectionDomainFieldDefinition;
 				if (cfd != null) cfd.CommitEditorModel();
 			}
-			HmIDCollection ids = new HmIDCollection();
-			if (ElementId >= 0) ids.Add(ElementId);
-			if (m_channel != null) m_channel.NotifyElementsChanged(this, m_project, m_elementTypeId, ElementChangeType.Updated, ids);
+			if (m_channel != null) m_channel.NotifyElementsChanged(this, m_project, m_elementTypeId, ElementChangeType.Updated);
 			return 0;
 		}
 
@@ -296,30 +286,30 @@ namespace Syrofen.Framework.Adapting
 			if (field != null) field.SetValue(id, label);
 		}
 
-		private void RecordCreation(int id, string label)
+		private void RecordCreation(int id)
 		{
 			object snapshot = m_manager.CaptureElement(id);
 			if (m_undoManager != null)
 			{
-				m_undoManager.Add(new DelegateUndoableAction(label,
+				m_undoManager.Add(new DelegateUndoableAction(
 					delegate
 					{
 						if (m_manager.Exists(id)) m_manager.Delete(id);
-						Notify(ElementChangeType.Removed, id);
+						Notify(ElementChangeType.Removed);
 					},
 					delegate
 					{
 						if (!m_manager.Exists(id)) m_manager.RestoreElement(snapshot);
-						Notify(ElementChangeType.Added, id);
+						Notify(ElementChangeType.Added);
 					}));
 			}
-			Notify(ElementChangeType.Added, id);
+			Notify(ElementChangeType.Added);
 			Position = IndexOfElementId(id);
 		}
 
-		private void Notify(ElementChangeType type, int id)
+		private void Notify(ElementChangeType type)
 		{
-			if (m_channel != null) m_channel.NotifyElementsChanged(this, m_project, m_elementTypeId, type, new HmIDCollection(new[] { id }));
+			if (m_channel != null) m_channel.NotifyElementsChanged(this, m_project, m_elementTypeId, type);
 			else RefreshElementIds();
 		}
 
@@ -343,7 +333,6 @@ namespace Syrofen.Framework.Adapting
 
 		public HmIDCollection SelectedIds
 		{
-			get { return new HmIDCollection(m_selectedIds); }
 			set { m_selectedIds = value == null ? new HmIDCollection() : new HmIDCollection(value); }
 		}
 	}
@@ -383,17 +372,17 @@ namespace Syrofen.Framework.Adapting
 		}
 
 		/// <summary>Appends a row and selects it; returns its position.</summary>
-		public override int AddNew()
+		public virtual int AddNew()
 		{
 			int row = m_cflm.Add();
 			RefreshRows(false);
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemAdded, new ArrayList { row }));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemAdded));
 			Position = row;
 			return row;
 		}
 
 		/// <summary>Removes the rows at the positions.</summary>
-		public override void RemoveIndices(IList indices)
+		public virtual void RemoveIndices(IList indices)
 		{
 			if (indices == null || indices.Count == 0) return;
 			List<int> rows = new List<int>();
@@ -403,11 +392,11 @@ namespace Syrofen.Framework.Adapting
 				if (row >= 0 && row < m_cflm.Count) m_cflm.RemoveAt(row);
 			}
 			RefreshRows(false);
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemIndicesRemoved, new ArrayList(rows)));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemIndicesRemoved));
 		}
 
 		/// <summary>Writes the collection back to its owner element when this model came from a CollectionDomainFieldDefinition.</summary>
-		public override int Commit()
+		public virtual int Commit()
 		{
 			if (CommitAction != null) CommitAction();
 			return 0;

@@ -41,12 +41,9 @@ namespace Syrofen.Framework.Adapting
 		{
 			switch (dt)
 			{
-				case FieldDataType.Double:
-				case FieldDataType.Float: return typeof(double);
+				case FieldDataType.Double: return typeof(double);
 				case FieldDataType.Int32: return typeof(int);
-				case FieldDataType.Int64: return typeof(long);
 				case FieldDataType.Boolean: return typeof(bool);
-				case FieldDataType.Date:
 				case FieldDataType.DateTime: return typeof(DateTime);
 				case FieldDataType.String: return typeof(string);
 				default: return null;
@@ -276,7 +273,6 @@ namespace Syrofen.Framework.Adapting
 			: base(editorModel, field, name, defaultValue) { }
 
 		/// <summary>Whether a grid may set this field for many elements at once (global edit).</summary>
-		public bool SupportsSetValues { get { return m_supportsSetValues && !(Attribute is IResultField); } }
 		public void SetSupportsSetValues(bool supports) { m_supportsSetValues = supports; }
 	}
 
@@ -386,8 +382,6 @@ namespace Syrofen.Framework.Adapting
 
 		public event EventHandler EditorModelChanged;
 
-		public string CollectionEditorModelName { get { return m_collectionEditorModelName; } }
-		public Type CollectionEditorType { get { return m_collectionEditorType; } }
 		public NumericPresentationManager NumericPresentationManager { get { return m_npm; } }
 
 		/// <summary>Table model of the current element's collection.</summary>

@@ -6,23 +6,11 @@ namespace Syrofen.Framework.Application
 {
 	public class SyrofenUserControlModel
 	{
-		private readonly string m_name;
 		private readonly IApplicationModel m_applicationModel;
 
 		public SyrofenUserControlModel(string name, IApplicationModel applicationModel)
 		{
-			m_name = name;
 			m_applicationModel = applicationModel;
-		}
-
-		public string Name
-		{
-			get { return m_name; }
-		}
-
-		public IApplicationModel ApplicationModel
-		{
-			get { return m_applicationModel; }
 		}
 
 		public DomainApplicationModel DomainApplicationModel
@@ -45,11 +33,6 @@ namespace Syrofen.Framework.Application
 		{
 			m_name = name;
 			m_applicationModel = applicationModel;
-		}
-
-		public string Name
-		{
-			get { return m_name; }
 		}
 
 		// Window title: the string table's text for the model name (the name itself when there is none).

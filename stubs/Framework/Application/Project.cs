@@ -81,51 +81,9 @@ namespace Syrofen.Framework.Application
 		}
 	}
 
-	// A project that is not there: no data, never open (used where the host needs "no project").
-	public class NullProject : IDomainProject
+	// A project that is not there (what a licence check-out is given where the host has "no project").
+	public class NullProject
 	{
-		private readonly ProjectOptions m_options = new ProjectOptions();
-		private readonly UserNotificationManager m_userNotificationManager = new UserNotificationManager();
-
-		public IDomainDataSet DomainDataSet
-		{
-			get { return null; }
-		}
-
-		public NumericPresentationManager NumericPresentationManager
-		{
-			get { return null; }
-		}
-
-		public UndoManager UndoManager
-		{
-			get { return null; }
-		}
-
-		public string Label
-		{
-			get { return string.Empty; }
-		}
-
-		public bool IsOpen
-		{
-			get { return false; }
-		}
-
-		public UserNotificationManager UserNotificationManager
-		{
-			get { return m_userNotificationManager; }
-		}
-
-		public ProjectManager ProjectManager
-		{
-			get { return null; }
-		}
-
-		public ProjectOptions Options
-		{
-			get { return m_options; }
-		}
 	}
 
 	public class ProjectManager

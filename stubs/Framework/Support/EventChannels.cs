@@ -2,7 +2,6 @@
 // Plain in-memory replacement, not the real host.
 using System;
 using Syrofen.Framework.Application;
-using Syrofen.Support.Support;
 
 namespace Syrofen.Framework.Support
 {
@@ -20,14 +19,12 @@ namespace Syrofen.Framework.Support
 		private readonly IDomainProject m_project;
 		private readonly int m_elementTypeId;
 		private readonly ElementChangeType m_changeType;
-		private readonly HmIDCollection m_elementIds;
 
-		public DomainElementsChangedEventArgs(IDomainProject project, int elementTypeId, ElementChangeType changeType, HmIDCollection elementIds)
+		public DomainElementsChangedEventArgs(IDomainProject project, int elementTypeId, ElementChangeType changeType)
 		{
 			m_project = project;
 			m_elementTypeId = elementTypeId;
 			m_changeType = changeType;
-			m_elementIds = elementIds;
 		}
 
 		public IDomainProject Project
@@ -44,22 +41,17 @@ namespace Syrofen.Framework.Support
 		{
 			get { return m_changeType; }
 		}
-
-		public HmIDCollection ElementIDs
-		{
-			get { return m_elementIds; }
-		}
 	}
 
 	public class DomainElementEventChannel
 	{
 		public event DomainElementsChangedEventHandler ElementsChanged;
 
-		public void NotifyElementsChanged(object sender, IDomainProject project, int elementTypeId, ElementChangeType type, HmIDCollection ids)
+		public void NotifyElementsChanged(object sender, IDomainProject project, int elementTypeId, ElementChangeType type)
 		{
 			DomainElementsChangedEventHandler handler = ElementsChanged;
 			if (handler != null)
-				handler(sender, new DomainElementsChangedEventArgs(project, elementTypeId, type, ids));
+				handler(sender, new DomainElementsChangedEventArgs(project, elementTypeId, type));
 		}
 	}
 
@@ -77,22 +69,15 @@ namespace Syrofen.Framework.Support
 	public class ScenarioChangedEventArgs : EventArgs
 	{
 		private readonly ScenarioChangeType m_changeType;
-		private readonly int m_scenarioId;
 
-		public ScenarioChangedEventArgs(ScenarioChangeType changeType, int scenarioId)
+		public ScenarioChangedEventArgs(ScenarioChangeType changeType)
 		{
 			m_changeType = changeType;
-			m_scenarioId = scenarioId;
 		}
 
 		public ScenarioChangeType ScenarioChangeType
 		{
 			get { return m_changeType; }
-		}
-
-		public int ScenarioID
-		{
-			get { return m_scenarioId; }
 		}
 	}
 
@@ -110,7 +95,7 @@ namespace Syrofen.Framework.Support
 		{
 			ScenarioChangedEventHandler handler = ScenarioChanged;
 			if (handler != null)
-				handler(sender, new ScenarioChangedEventArgs(type, scenarioId));
+				handler(sender, new ScenarioChangedEventArgs(type));
 		}
 	}
 

@@ -111,17 +111,9 @@ namespace Syrofen.Framework.Support
 
 	public class GenericFieldNameProperties : FieldNameProperties
 	{
-		private readonly FieldDataType m_dataType;
-
 		public GenericFieldNameProperties(string name, string label, FieldDataType type)
 			: base(name, label, FieldType.FieldDefinition)
 		{
-			m_dataType = type;
-		}
-
-		public FieldDataType DataType
-		{
-			get { return m_dataType; }
 		}
 	}
 }

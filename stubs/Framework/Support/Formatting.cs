@@ -9,22 +9,13 @@ namespace Syrofen.Framework.Support
 
 	public class FormatChangeEventArgs : EventArgs
 	{
-		private readonly NumericFormatter m_formatter;
-
 		public FormatChangeEventArgs(NumericFormatter formatter)
 		{
-			m_formatter = formatter;
-		}
-
-		public NumericFormatter NumericFormatter
-		{
-			get { return m_formatter; }
 		}
 	}
 
 	public enum StandardNumericFormatters
 	{
-		General,
 		Text,
 		FieldTableGeneralRatio9
 	}

@@ -10,7 +10,6 @@ namespace Syrofen.Framework.Support
 {
 	public interface IUndoableAction
 	{
-		string Label { get; }
 		void Undo();
 		void Redo();
 	}
@@ -23,20 +22,13 @@ namespace Syrofen.Framework.Support
 
 	public class DelegateUndoableAction : IUndoableAction
 	{
-		private readonly string m_label;
 		private readonly Action m_undo;
 		private readonly Action m_redo;
 
-		public DelegateUndoableAction(string label, Action undo, Action redo)
+		public DelegateUndoableAction(Action undo, Action redo)
 		{
-			m_label = label;
 			m_undo = undo;
 			m_redo = redo;
-		}
-
-		public string Label
-		{
-			get { return m_label; }
 		}
 
 		public void Undo()
@@ -140,11 +132,6 @@ namespace Syrofen.Framework.Support
 			m_elementids = elementIds;
 		}
 
-		public string Label
-		{
-			get { return "Delete " + m_manager.ElementTypeName; }
-		}
-
 		public void DoAction(UndoManager undoManager)
 		{
 			RemoveElements();
@@ -197,7 +184,7 @@ namespace Syrofen.Framework.Support
 		private void Notify(ElementChangeType type)
 		{
 			if (m_channel != null)
-				m_channel.NotifyElementsChanged(this, m_project, m_elementTypeId, type, m_elementids);
+				m_channel.NotifyElementsChanged(this, m_project, m_elementTypeId, type);
 		}
 	}
 }

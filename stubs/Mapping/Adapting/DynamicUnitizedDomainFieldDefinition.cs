@@ -30,7 +30,7 @@ namespace Syrofen.Mapping.Adapting
 		public void SetNumericFormatter(NumericFormatter nf) { ReplaceNumericFormatter(nf); }
 		public void SetFieldDataType(FieldDataType dataType) { m_dataType = dataType; }
 
-		private bool DateView { get { return m_dataType == FieldDataType.DateTime || m_dataType == FieldDataType.Date; } }
+		private bool DateView { get { return m_dataType == FieldDataType.DateTime; } }
 
 		/// <summary>When the data type was set to a date, values read as date text (storage stays OLE-automation doubles).</summary>
 		protected override object ReadValue(int id)
@@ -58,7 +58,6 @@ namespace Syrofen.Mapping.Adapting
 			switch (dt)
 			{
 				case FieldDataType.Int32: return typeof(int);
-				case FieldDataType.Int64: return typeof(long);
 				case FieldDataType.String: return typeof(string);
 				case FieldDataType.Boolean: return typeof(bool);
 				default: return typeof(double);

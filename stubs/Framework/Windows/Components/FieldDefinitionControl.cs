@@ -21,8 +21,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		private List<ChoiceItem> m_choices = new List<ChoiceItem>();
 		private Control m_input;
 		private bool m_updating, m_textDirty, m_wantExtra;
-		private int m_labelPercent = 40, m_controlPercent = 60, m_unitWidth, m_tooltipDelay;
-		private Color m_inputBackColor = Color.Empty;
+		private int m_labelPercent = 40, m_controlPercent = 60, m_unitWidth;
 
 		public FieldDefinitionControl()
 		{
@@ -70,42 +69,35 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 		public int LabelWidthPercent
 		{
-			get { return m_labelPercent; }
 			set { m_labelPercent = Math.Max(0, Math.Min(100, value)); LayoutChildren(); }
 		}
 
 		public int ControlWidthPercent
 		{
-			get { return m_controlPercent; }
 			set { m_controlPercent = Math.Max(0, Math.Min(100, value)); LayoutChildren(); }
 		}
 
 		public int UnitWidth
 		{
-			get { return m_unitWidth; }
 			set { m_unitWidth = Math.Max(0, value); LayoutChildren(); }
 		}
 
 		private bool m_expandOverUnit;
 		public bool ExpandInputControlOverUnitLabel
 		{
-			get { return m_expandOverUnit; }
 			set { m_expandOverUnit = value; LayoutChildren(); }
 		}
 
 		private bool m_useExtra2;
 		public bool UseExtraEditButton2
 		{
-			get { return m_useExtra2; }
 			set { m_useExtra2 = value; RefreshControls(); }
 		}
 
 		public Color InputBackColor
 		{
-			get { return m_inputBackColor; }
 			set
 			{
-				m_inputBackColor = value;
 				// Empty keeps the system colours, so a read-only text box shows greyed.
 				if (value.IsEmpty)
 					return;
@@ -117,16 +109,13 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		private bool m_supportsTooltips;
 		public bool SupportsTooltips
 		{
-			get { return m_supportsTooltips; }
 			set { m_supportsTooltips = value; ApplyToolTips(); }
 		}
 
 		public int TooltipAutoPopDelay
 		{
-			get { return m_tooltipDelay; }
 			set
 			{
-				m_tooltipDelay = value;
 				if (value > 0)
 					m_toolTip.AutoPopDelay = value;
 			}
@@ -295,7 +284,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			m_fieldDefinition.Value = item.Value;
 			ComboSelectionCommittedHandler handler = ComboSelectionCommitted;
 			if (handler != null)
-				handler(this, new ComboSelectionCommittedEventArgs(item.Value));
+				handler(this, new ComboSelectionCommittedEventArgs());
 		}
 
 		private void Check_CheckedChanged(object sender, EventArgs e)

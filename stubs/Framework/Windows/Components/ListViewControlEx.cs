@@ -33,7 +33,6 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		private readonly ColumnHeader m_column = new ColumnHeader();
 		private IListViewEditorModel m_model;
 		private bool m_subscribed, m_syncing;
-		private int m_position = -1;
 		private Delegate m_formatHandler;
 
 		public ListViewControlEx()
@@ -78,13 +77,11 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 		public ImageList ListViewLargeImageList
 		{
-			get { return m_listView.LargeImageList; }
 			set { m_listView.LargeImageList = value; }
 		}
 
 		public ImageList ListViewSmallImageList
 		{
-			get { return m_listView.SmallImageList; }
 			set { m_listView.SmallImageList = value; }
 		}
 
@@ -95,10 +92,8 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 		public int Position
 		{
-			get { return m_model != null ? m_model.Position : m_position; }
 			set
 			{
-				m_position = value;
 				if (m_model != null && m_model.Position != value && value < m_model.Count)
 					m_model.Position = value;
 				SelectRow(value);

@@ -17,7 +17,6 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 		public object SyrofenContainerControlModel
 		{
-			get { return m_containerModel; }
 			set { m_containerModel = value; }
 		}
 

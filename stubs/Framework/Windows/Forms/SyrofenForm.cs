@@ -19,12 +19,6 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		private readonly Dictionary<Control, string> m_helpIds = new Dictionary<Control, string>();
 		private bool m_eventsInitialized;
 
-		// For the designer.
-		protected SyrofenForm()
-			: this(null)
-		{
-		}
-
 		public SyrofenForm(SyrofenFormModel formModel)
 		{
 			m_formModel = formModel;
@@ -121,12 +115,6 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		private static readonly Dictionary<string, Rectangle> s_formBounds = new Dictionary<string, Rectangle>();
 
 		protected Panel panelTopLevelClientArea;
-
-		// For the designer.
-		protected SyrofenModelessForm()
-			: this(null)
-		{
-		}
 
 		public SyrofenModelessForm(SyrofenFormModel formModel)
 			: base(formModel)

@@ -23,7 +23,6 @@ namespace Syrofen.Framework.Windows.Forms.Forms.Components
 
 		public string QuickAttributeButtonText
 		{
-			get { return m_button.Text; }
 			set { m_button.Text = value; }
 		}
 

@@ -40,7 +40,6 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 
 		public string NoCollectionDisplayText
 		{
-			get { return m_noCollection.Text; }
 			set { m_noCollection.Text = value; }
 		}
 

@@ -77,14 +77,12 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 
 		public bool ListViewMode
 		{
-			get { return m_grid.SelectionMode == DataGridViewSelectionMode.FullRowSelect; }
 			set { m_grid.SelectionMode = value ? DataGridViewSelectionMode.FullRowSelect : DataGridViewSelectionMode.RowHeaderSelect; }
 		}
 
 		private bool m_columnTooltips;
 		public bool SupportsColumnTooltips
 		{
-			get { return m_columnTooltips; }
 			set { m_columnTooltips = value; m_grid.ShowCellToolTips = value; Rebuild(); }
 		}
 		#endregion
@@ -366,11 +364,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 		{
 			string a = Convert.ToString(e.CellValue1, CultureInfo.CurrentCulture) ?? "";
 			string b = Convert.ToString(e.CellValue2, CultureInfo.CurrentCulture) ?? "";
-			double da, db;
-			if (double.TryParse(a, NumberStyles.Any, CultureInfo.CurrentCulture, out da) && double.TryParse(b, NumberStyles.Any, CultureInfo.CurrentCulture, out db))
-				e.SortResult = da.CompareTo(db);
-			else
-				e.SortResult = string.Compare(a, b, StringComparison.CurrentCultureIgnoreCase);
+			e.SortResult = ValueText.Compare(a, b);
 			if (e.SortResult == 0)
 				e.SortResult = ModelIndex(e.RowIndex1).CompareTo(ModelIndex(e.RowIndex2));
 			e.Handled = true;
@@ -472,7 +466,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 			IFieldDefinition fd = m_fields[e.ColumnIndex];
 			if (ControlSupport.CommandCount(fd) == 0)
 				return;
-			MoveTo(e.RowIndex, e.ColumnIndex);
+			MoveTo(e.RowIndex);
 			ContextMenu menu = new ContextMenu();
 			for (int i = 0; i < fd.ExtraEditCommands.Count; i++)
 			{
@@ -487,11 +481,11 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 		{
 			if (e.RowIndex < 0 || e.ColumnIndex < 0 || e.ColumnIndex >= m_fields.Count || ControlSupport.CommandCount(m_fields[e.ColumnIndex]) == 0)
 				return;
-			MoveTo(e.RowIndex, e.ColumnIndex);
+			MoveTo(e.RowIndex);
 			RunCommand(ControlSupport.CommandAt(m_fields[e.ColumnIndex], 0));
 		}
 
-		private void MoveTo(int gridRow, int column)
+		private void MoveTo(int gridRow)
 		{
 			EndCellEdit();
 			int r = ModelIndex(gridRow);

@@ -27,14 +27,12 @@ namespace Syrofen.Framework.Windows.Forms.Application
 	// Lists the fields of one element type of the current project's data set.
 	public class QuickAttributeSelectionUserControlModel : SyrofenUserControlModel
 	{
-		private readonly IApplicationModel m_applicationModel;
 		private readonly int m_elementTypeId;
 		private readonly bool m_includeResultFields, m_sortByLabel;
 
 		public QuickAttributeSelectionUserControlModel(IApplicationModel applicationModel, int elementTypeId, bool includeResultFields, bool sortByLabel, bool includeHiddenFields)
 			: base("QuickAttributeSelection", applicationModel)
 		{
-			m_applicationModel = applicationModel;
 			m_elementTypeId = elementTypeId;
 			m_sortByLabel = sortByLabel;
 			m_includeResultFields = includeResultFields;
@@ -44,7 +42,7 @@ namespace Syrofen.Framework.Windows.Forms.Application
 		internal List<IField> Fields()
 		{
 			List<IField> fields = new List<IField>();
-			DomainApplicationModel app = m_applicationModel as DomainApplicationModel ?? DomainApplicationModel;
+			DomainApplicationModel app = DomainApplicationModel;
 			IDomainProject project = app == null || app.ProjectManager == null ? null : app.ProjectManager.CurrentProject;
 			if (project == null || project.DomainDataSet == null)
 				return fields;
