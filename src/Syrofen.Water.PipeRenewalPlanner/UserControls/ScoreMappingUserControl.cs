@@ -138,10 +138,10 @@ namespace Syrofen.Water.PipeRenewalPlanner.UserControls
 
 		protected override void InitializeText()
 		{
-			toolStripButtonNew.ToolTipText = TextManager.Current["toolBarButtonNew"];
-			toolStripButtonDelete.ToolTipText = TextManager.Current["toolBarButtonDelete"];
-			toolStripButtonInitialize.ToolTipText = TextManager.Current["toolBarButtonInitialize"];
-			toolStripButtonInvert.ToolTipText = TextManager.Current["toolBarButtonInvert"];
+			toolStripButtonNew.Text = TextManager.Current["toolBarButtonNew"];
+			toolStripButtonDelete.Text = TextManager.Current["toolBarButtonDelete"];
+			toolStripButtonInitialize.Text = TextManager.Current["toolBarButtonInitialize"];
+			toolStripButtonInvert.Text = TextManager.Current["toolBarButtonInvert"];
 		}
 
 		protected override void RefreshBoundControls()
@@ -219,10 +219,6 @@ namespace Syrofen.Water.PipeRenewalPlanner.UserControls
 			this.flexGridControlScoreMap = new FlexGridControl();
 			this.toolStripScoreMap.SuspendLayout();
 			this.SuspendLayout();
-			this.toolStripButtonNew.Text = "+";
-			this.toolStripButtonDelete.Text = "x";
-			this.toolStripButtonInitialize.Text = "Init";
-			this.toolStripButtonInvert.Text = "Inv";
 			this.toolStripScoreMap.GripStyle = ToolStripGripStyle.Hidden;
 			this.toolStripScoreMap.Items.AddRange(new ToolStripItem[] {
 				this.toolStripButtonNew, this.toolStripButtonDelete, this.toolStripButtonInitialize, this.toolStripButtonInvert });

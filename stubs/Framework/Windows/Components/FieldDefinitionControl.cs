@@ -46,6 +46,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			m_text.Leave += delegate { CommitText(); };
 			m_text.KeyDown += Text_KeyDown;
 			m_combo.SelectionChangeCommitted += Combo_SelectionChangeCommitted;
+			m_combo.DropDownClosed += Combo_SelectionChangeCommitted;
 			m_check.CheckedChanged += Check_CheckedChanged;
 			m_extra.Click += delegate { RunExtraEdit(); };
 		}
@@ -279,7 +280,8 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			if (m_updating || m_fieldDefinition == null)
 				return;
 			ChoiceItem item = m_combo.SelectedItem as ChoiceItem;
-			if (item == null)
+			// Mono commits a keyboard choice only when the list closes; the same value chosen again is no new choice.
+			if (item == null || ValueText.SameValue(item.Value, m_fieldDefinition.Value))
 				return;
 			m_fieldDefinition.Value = item.Value;
 			ComboSelectionCommittedHandler handler = ComboSelectionCommitted;
