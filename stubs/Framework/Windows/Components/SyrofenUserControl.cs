@@ -9,6 +9,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		private SyrofenUserControlModel m_model;
 		private object m_containerModel;
 		private bool m_loaded;
+		private bool m_sizeScaled;
 
 		public SyrofenUserControlModel UserControlModel
 		{
@@ -47,10 +48,17 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		}
 
 		// Mono scales only the place of a user control inside an auto-scaling form (its size was scaled before the
-		// form set it); scale its size too, as .NET does. Its children were scaled by its own auto-scaling.
+		// form set it); scale its size too, as .NET does. Its children were scaled by its own auto-scaling. A user
+		// control inside another one gets its size scaled after its place as well: that second scaling is left out.
 		protected override void ScaleControl(System.Drawing.SizeF factor, BoundsSpecified specified)
 		{
-			base.ScaleControl(factor, specified == BoundsSpecified.Location ? BoundsSpecified.All : specified);
+			if (specified == BoundsSpecified.Size && m_sizeScaled)
+			{
+				m_sizeScaled = false;
+				return;
+			}
+			m_sizeScaled = specified == BoundsSpecified.Location;
+			base.ScaleControl(factor, m_sizeScaled ? BoundsSpecified.All : specified);
 		}
 
 		protected virtual void InitializeBindings() { }

@@ -41,6 +41,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 			m_grid.ColumnHeaderMouseClick += Grid_ColumnHeaderMouseClick;
 			m_grid.CellMouseClick += Grid_CellMouseClick;
 			m_grid.CellDoubleClick += Grid_CellDoubleClick;
+			m_grid.EditingControlShowing += Grid_EditingControlShowing;
 			m_grid.SortCompare += Grid_SortCompare;
 			m_grid.DataError += delegate(object sender, DataGridViewDataErrorEventArgs e) { e.ThrowException = false; };
 			m_grid.KeyDown += delegate(object sender, KeyEventArgs e) { if (e.KeyCode == Keys.Delete && !m_grid.IsCurrentCellInEditMode) DeleteSelectedItems(); };
@@ -450,12 +451,33 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 			}
 			if (m_refillPending || RefreshAfterGlobalEdit || m_grid.Rows.Count != m_model.Count)
 			{
+				// Same rows and columns: the cells are re-read at once. A rebuild left for later runs under Mono
+				// only at the next input, and takes that click or key press with it.
+				if (m_grid.Rows.Count == m_model.Count && SameColumns())
+				{
+					m_refillPending = false;
+					for (int i = 0; i < m_grid.Rows.Count; i++)
+						RefreshRow(i);
+					return;
+				}
 				m_refillPending = true;
 				if (IsHandleCreated)
 					BeginInvoke(new MethodInvoker(Rebuild));
 				else
 					Rebuild();
 			}
+		}
+
+		private bool SameColumns()
+		{
+			int c = 0;
+			foreach (object o in m_model.ColumnDefinitions)
+			{
+				ColumnDefinition cd = o as ColumnDefinition;
+				if (cd != null && cd.FieldDefinition != null && (c >= m_fields.Count || m_fields[c++] != cd.FieldDefinition))
+					return false;
+			}
+			return c == m_fields.Count;
 		}
 
 		// A field definition's ExtraEditCommands are offered on its cells (right click); double click runs the first.
@@ -467,14 +489,36 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 			if (ControlSupport.CommandCount(fd) == 0)
 				return;
 			MoveTo(e.RowIndex);
+			Rectangle bounds = m_grid.GetCellDisplayRectangle(e.ColumnIndex, e.RowIndex, false);
+			CommandMenu(fd, e.RowIndex).Show(m_grid, new Point(bounds.Left + e.X, bounds.Top + e.Y));
+		}
+
+		// The cell being edited: its editing control (Mono's combo box takes the cell's clicks) offers the same commands on a right click.
+		private void Grid_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
+		{
+			e.Control.MouseDown -= EditingControl_MouseDown;
+			e.Control.MouseDown += EditingControl_MouseDown;
+		}
+
+		private void EditingControl_MouseDown(object sender, MouseEventArgs e)
+		{
+			DataGridViewCell cell = m_grid.CurrentCell;
+			if (e.Button != MouseButtons.Right || cell == null || cell.ColumnIndex >= m_fields.Count || ControlSupport.CommandCount(m_fields[cell.ColumnIndex]) == 0)
+				return;
+			if (sender is ComboBox)
+				((ComboBox)sender).DroppedDown = false;
+			CommandMenu(m_fields[cell.ColumnIndex], cell.RowIndex).Show((Control)sender, e.Location);
+		}
+
+		private ContextMenu CommandMenu(IFieldDefinition fd, int gridRow)
+		{
 			ContextMenu menu = new ContextMenu();
 			for (int i = 0; i < fd.ExtraEditCommands.Count; i++)
 			{
 				CommandItem command = ControlSupport.CommandAt(fd, i);
-				menu.MenuItems.Add(command.Text ?? "", delegate { RunCommand(command); });
+				menu.MenuItems.Add(command.Text ?? "", delegate { MoveTo(gridRow); RunCommand(command); });
 			}
-			Rectangle bounds = m_grid.GetCellDisplayRectangle(e.ColumnIndex, e.RowIndex, false);
-			menu.Show(m_grid, new Point(bounds.Left + e.X, bounds.Top + e.Y));
+			return menu;
 		}
 
 		private void Grid_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
