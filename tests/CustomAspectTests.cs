@@ -228,6 +228,16 @@ namespace PipeRenewalPlanner.Tests
 			Application.DoEvents();
 			Assert.Equal("Diameter", FieldCombo.Text);
 			Assert.IsType<UnitizedScoreCollectionTableModel>(ScoreMap);
+
+			// The same field again keeps the map; another field starts a new one, also after going back.
+			QuickAttribute("Diameter");
+			Assert.Equal(40.0, ((IPositioningFieldDefinition)ScoreMap.FieldDefinitionNamed("UnitizedScoreCollection_Score")).GetValueAt(4));
+			ChooseField("Velocity");
+			Assert.Equal(0, ScoreMap.Count);
+			ChooseField("Material");
+			ChooseField("Diameter");
+			Assert.Equal(0, ScoreMap.Count);
+			Assert.Equal(0, ((ICollectionFieldListManager)m_network.SupportField("UnitizedScoreCollection", "MainScoreAspect").GetValue(first)).Count);
 		}
 	}
 }

@@ -157,15 +157,33 @@ namespace Syrofen.Water.PipeRenewalPlanner.Calculations
 
 				if (row.AspectID != -4 && !row.ComputeScenario && !InputHasResults(mainScoreID, row.AspectID, ScenarioOf(row)))
 				{
-					notifications.Add(NewNotification(UserNotificationLevel.Warning, TextManager.Current["MainScoreScenarioWithoutResults", label, ScenarioLabel(ScenarioOf(row))], mainScoreID));
+					notifications.Add(NewNotification(UserNotificationLevel.Warning, TextManager.Current["MainScoreScenarioWithoutResults", label, ScenarioLabel(ScenarioOf(row)), AspectLabel(row.AspectID)], mainScoreID));
 				}
 
 				string scaleName = CustomScaleCollectionName(mainScoreID, row.AspectID);
 				if (scaleName != null && ScoreTable(MainScore, scaleName, mainScoreID).Count == 0)
 				{
-					notifications.Add(NewNotification(UserNotificationLevel.Warning, TextManager.Current["MainScoreEmptyCustomScale", label], mainScoreID));
+					notifications.Add(NewNotification(UserNotificationLevel.Warning, TextManager.Current["MainScoreEmptyCustomScale", label, AspectLabel(row.AspectID)], mainScoreID));
 				}
 			}
+		}
+
+		/// <summary>The aspect's name as the aspect column shows it.</summary>
+		private string AspectLabel(int aspectID)
+		{
+			switch (aspectID)
+			{
+				case -1:
+					return TextManager.Current["PipeBreakMainScore"];
+				case -2:
+					return TextManager.Current["CriticalityMainScore"];
+				case -3:
+					return TextManager.Current["CapacityMainScore"];
+				case -4:
+					return TextManager.Current["HydraulicMainScore"];
+			}
+
+			return (string)m_domainDataSet.SupportElementManager(MainScoreAspect).ModelingElementField("Label").GetValue(aspectID);
 		}
 
 		private bool InputHasResults(int mainScoreID, int aspectID, int scenarioID)
@@ -448,7 +466,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.Calculations
 		{
 			IDomainDataSetType dataSetType = m_domainDataSet.DomainDataSetType();
 			IResultRecordType resultRecordType = dataSetType.ResultRecordType(MainScoreResults);
-			string aspectLabel = (string)m_domainDataSet.SupportElementManager(MainScoreAspect).ModelingElementField("Label").GetValue(aspectID);
+			string aspectLabel = AspectLabel(aspectID);
 			string[] suffixes = { "_RawScore", "_Weight", "_Score" };
 			string[] textKeys = { "CustomAspectRawScore", "CustomAspectWeight", "CustomAspectScore" };
 			for (int index = 0; index < suffixes.Length; index++)

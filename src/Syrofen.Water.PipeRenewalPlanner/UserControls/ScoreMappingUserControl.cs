@@ -45,6 +45,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.UserControls
 		#region Member Variables
 		private FieldDataType m_fieldDataType = FieldDataType.TXT;
 		private IDomainField m_selectedField;
+		private IField m_boundField;
 		private ScoreCollectionTableModelBase m_scoreTable;
 		private ToolStrip toolStripScoreMap;
 		private ToolStripButton toolStripButtonNew;
@@ -174,8 +175,12 @@ namespace Syrofen.Water.PipeRenewalPlanner.UserControls
 					((ReferenceScoreCollectionTableModel)m_scoreTable).ReferenceField = field as IReferenceField;
 				if (reset)
 					m_scoreTable.ResetElements();
+				// A new field starts a new map: the reset reaches the aspect's stored map (the same field again keeps it).
+				if (reset && field != m_boundField)
+					m_scoreTable.Commit();
 				m_scoreTable.FormatChanged += new FormatChangeHandler(ScoreTable_FormatChanged);
 			}
+			m_boundField = field;
 			RefreshBoundControls();
 
 			bool unitized = name == "UnitizedScoreCollection";
