@@ -149,6 +149,11 @@ namespace PipeRenewalPlanner.Tests
 			Click(Get(ScoreMapControl, "toolStripButtonInitialize"));
 			// First two rows: the values of pipes 1 and 2 (thresholds 124 and 168 of 80..300 in 5 steps for diameters).
 			IPositioningFieldDefinition scores = (IPositioningFieldDefinition)ScoreMap.FieldDefinitionNamed(map + "_Score");
+			if (map == "UnitizedScoreCollection")
+			{
+				// Graded from 0 to 100 over the steps.
+				Assert.Equal(new[] { 0.0, 25.0, 50.0, 75.0, 100.0 }, Enumerable.Range(0, 5).Select(row => Convert.ToDouble(scores.GetValueAt(row))));
+			}
 			scores.SetValueAt(0, 25.0);
 			scores.SetValueAt(1, 75.0);
 			m_form.Close();
@@ -164,16 +169,18 @@ namespace PipeRenewalPlanner.Tests
 			Assert.Equal(75.0, Convert.ToDouble(m_network.Result(rawScore, m_network.Pipes[1], scenario)), 6);
 		}
 
-		[Fact]
-		public void ResultsTableShowsTheFieldAndScoreColumnsOfAUsedCustomAspect()
+		[Theory]
+		[InlineData("Installation Year")]
+		[InlineData("Length (Unified)")] // a column the table shows anyway
+		public void ResultsTableShowsTheFieldAndScoreColumnsOfAUsedCustomAspect(string fieldLabel)
 		{
-			int aspect = NewAspect("Installation Year");
+			int aspect = NewAspect(fieldLabel);
 			m_aspects.Commit();
 			MainScoreEditorFormModel editor = Compute(aspect);
 			editor.UpdateResults();
 
 			string[] columns = editor.MainScorePipeResultsTableModel.ColumnDefinitions.Cast<ColumnDefinition>().Select(column => column.FieldDefinition.Label).ToArray();
-			Assert.Contains("Custom Aspect - 1 (Installation Year)", columns);
+			Assert.Contains("Custom Aspect - 1 (" + fieldLabel + ")", columns);
 			Assert.Contains("Custom Aspect - 1 - Score", columns);
 		}
 

@@ -160,6 +160,14 @@ namespace PipeRenewalPlanner.Tests
 			Assert.Equal(Score("PipeScore", last, m_network.Base).ToString("F2"), pipeScore.GetTextAt(table.Count - 1));
 			var hydraulic = (Syrofen.Framework.Adapting.IPositioningFieldDefinition)table.FieldDefinitionNamed("MainScoreResults_HydraulicRiskScore");
 			Assert.Equal("N/A", hydraulic.GetTextAt(0));
+
+			// Another representative scenario: the physical fields follow its alternative.
+			int physical = ((IScenario)m_network.DataSet.ScenarioManager.Element(m_network.Future)).AlternativeID("Physical");
+			TestNetwork.Set(m_network.DataSet.FieldManager.AlternativeField("Physical_PipeDiameter", "Physical", DomainElementType.IdahoPipe, physical), m_network.Pipes[last], 123.0);
+			TestNetwork.Set(m_network.SupportField("MainScore_RepresentativeScenarioID"), m_mainScore, m_network.Future);
+			m_formModel.UpdateResults();
+			var diameter = (Syrofen.Framework.Adapting.IPositioningFieldDefinition)table.FieldDefinitionNamed("Physical_PipeDiameter");
+			Assert.Equal(123.0, Convert.ToDouble(diameter.GetValueAt(table.Count - 1)));
 		}
 	}
 }

@@ -49,7 +49,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections
 				if ( steps == 1 )
 				{
 					liIdx = AddNew();
-					( ( FieldDefinitionBase ) d_criticality ).SetValueAt( liIdx, min );
+					( ( FieldDefinitionBase ) d_criticality ).SetValueAt( liIdx, d_criticality.NumericConversionHandler.StorageDoubleFromViewDouble( min ) );
 					( ( FieldDefinitionBase ) d_score ).SetValueAt( liIdx, 100.0 );
 				}
 				else

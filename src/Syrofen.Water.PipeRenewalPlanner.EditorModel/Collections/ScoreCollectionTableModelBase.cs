@@ -94,7 +94,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections
 		{
 			SetDynamicNumericFormatting( field );
 			SetFieldDataType( field );
-			if ( field.FieldDataType == FieldDataType.IsNumeric )
+			if ( field != null && field.FieldDataType == FieldDataType.IsNumeric )
 			{
 				( ( DynamicUnitizedDomainFieldDefinition ) this.FieldDefinitionNamed( "CompareValue" ) ).SetNumericFormatter( DynamicFormatter );
 			}

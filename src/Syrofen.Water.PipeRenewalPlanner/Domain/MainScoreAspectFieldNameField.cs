@@ -41,6 +41,10 @@ namespace Syrofen.Water.PipeRenewalPlanner.Domain
 
             for( int i = 0 ; i < ids.Count ; i++ )
             {
+                if( !Values.ContainsKey( ids[ i ] ) )
+                {
+                    GetFieldName( ids[ i ] );
+                }
                 if( Values.ContainsKey( ids[ i ] ) )
                 {
                     dValues.Add( ids[ i ], Values[ ids[ i ] ] );

@@ -181,6 +181,10 @@ namespace Syrofen.Water.PipeRenewalPlanner.UserControls
 			{
 				components.Dispose();
 			}
+			if( disposing && toolStripScoreMap.ImageList != null)
+			{
+				toolStripScoreMap.ImageList.Dispose();
+			}
 			base.Dispose( disposing );
 		}
 

@@ -118,9 +118,9 @@ namespace Syrofen.Water.PipeRenewalPlanner.UserControls
 
 		public void Commit()
 		{
-			if (m_scoreTable == null || SelectedDomainElementField == null)
+			if (m_scoreTable == null)
 				return;
-			m_scoreTable.NotifyFormatChanged(SelectedDomainElementField);
+			m_scoreTable.NotifyFormatChanged(m_boundField);
 			m_scoreTable.Commit();
 		}
 

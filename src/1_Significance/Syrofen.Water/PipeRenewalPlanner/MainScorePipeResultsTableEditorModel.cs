@@ -47,7 +47,10 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
 			FieldDefinitions.Clear();
 			ColumnDefinitions.Clear();
 			PipeFieldDefinitions.Clear();
-			GetPhysicalAlternativeID(aspectScenarioID);
+			if (GetPhysicalAlternativeID(aspectScenarioID))
+			{
+				AlternativeIDMap.Clear();
+			}
 			GetPipeFieldDefinitions();
 			InitializeFieldDefinitions();
 			InitializeColumnDefinitions();
@@ -325,7 +328,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
 
             ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("Physical_PipeDiameter"), 15));
 
-			ColumnDefinitions.Add(new ColumnDefinition(PipeFieldDefinitions["IdahoPipeLengthResults_PipeUnifiedLength"], 15));
+			ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("IdahoPipeLengthResults_PipeUnifiedLength"), 15));
 			ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("Physical_PipeMaterial"), 15));
 			ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("Physical_InstallationYear"), 15));
         }

@@ -91,7 +91,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections
                     {
                         int id = this.AddNew();
                         fdCompareValue.SetValueAt( id, fdd.NumericConversionHandler.StorageDoubleFromViewDouble( min + ( i + 1 ) * increment) );
-                        fdScore.SetValueAt( id, 0.0 );
+                        fdScore.SetValueAt( id, i * score );
                     }
                 }
             }

@@ -32,7 +32,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections {
 
 			if (steps == 1) {
 				int index = AddNew();
-				velocityField.SetValueAt(index, min);
+				velocityField.SetValueAt(index, velocityField.NumericConversionHandler.StorageDoubleFromViewDouble(min));
 				scoreField.SetValueAt(index, 100.0);
 				return;
 			}
