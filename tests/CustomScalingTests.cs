@@ -31,8 +31,8 @@ namespace PipeRenewalPlanner.Tests
 			double[] Values(int c) => Enumerable.Range(0, m_network.Pipes.Length).Select(i => TestNetwork.Values[i, c]).ToArray();
 			yield return Tuple.Create(m_formModel.NewPipeBreakCustomScalingUserControlModel(), 0, Values(4));
 			yield return Tuple.Create(m_formModel.NewCriticalityCustomScalingUserControlModel(), 1, TestNetwork.Shortfalls);
-			yield return Tuple.Create(m_formModel.NewCapcityCustomScalingUserControlModel(), 2, Values(2));
-			yield return Tuple.Create(m_formModel.NewCapcityCustomGradientScalingUserControlModel(), 2, Values(3));
+			yield return Tuple.Create(m_formModel.NewCapacityCustomScalingUserControlModel(), 2, Values(2));
+			yield return Tuple.Create(m_formModel.NewCapacityCustomGradientScalingUserControlModel(), 2, Values(3));
 		}
 
 		private void SetRowScenario(int row, int scenario)

@@ -173,9 +173,9 @@ namespace Syrofen.Water.PipeRenewalPlanner.Application
                 DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.UserNotificationsRefreshed);
                 MessageBoxLibrary.ShowWarning(TextManager.Current["MainScoreValidationReturnedMessages"], ApplicationModel.Description.Label);
             }
-            catch (EngineWarningsException ex2)
+            catch (EngineWarningsException ex)
             {
-                AssignedProject.UserNotificationManager.AddRange(ex2.UserNotifications);
+                AssignedProject.UserNotificationManager.AddRange(ex.UserNotifications);
                 AssignedProject.UserNotificationManager.Refresh();
                 DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.UserNotificationsRefreshed);
                 MessageBoxLibrary.ShowWarning(TextManager.Current["MainScoreValidationReturnedMessages"], ApplicationModel.Description.Label);
@@ -253,9 +253,9 @@ namespace Syrofen.Water.PipeRenewalPlanner.Application
                 DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.UserNotificationsRefreshed);
                 MessageBoxLibrary.ShowWarning(TextManager.Current["MainScoreFailed"], ApplicationModel.Description.Label);
             }
-            catch (EngineWarningsException ex2)
+            catch (EngineWarningsException ex)
             {
-                AssignedProject.UserNotificationManager.AddRange(ex2.UserNotifications);
+                AssignedProject.UserNotificationManager.AddRange(ex.UserNotifications);
                 AssignedProject.UserNotificationManager.Refresh();
                 DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.UserNotificationsRefreshed);
                 MessageBoxLibrary.ShowWarning(TextManager.Current["MainScoreWarnings"], ApplicationModel.Description.Label);
@@ -287,7 +287,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.Application
             }
 
             // Check if the assigned project is the current project
-            if (AssignedProject != ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject)
+            if (AssignedProject != DomainApplicationModel.ProjectManager.CurrentProject)
             {
                 return;
             }
@@ -297,12 +297,12 @@ namespace Syrofen.Water.PipeRenewalPlanner.Application
             MainScorePipeResultsTableModel.UpdateMainScoreID(MainScoreEditorModel.ElementId, (int)(activeScenarioIDField.GetValue(MainScoreEditorModel.ElementId)));
         }
 
-        public CustomScalingUserControlModelBase NewCapcityCustomScalingUserControlModel()
+        public CustomScalingUserControlModelBase NewCapacityCustomScalingUserControlModel()
         {
             return new CapacityCustomScalingUserControlModel(DomainApplicationModel, MainScoreEditorModel);
         }
 
-        public CustomScalingUserControlModelBase NewCapcityCustomGradientScalingUserControlModel()
+        public CustomScalingUserControlModelBase NewCapacityCustomGradientScalingUserControlModel()
         {
             return new CapacityCustomGradientScalingUserControlModel(DomainApplicationModel, MainScoreEditorModel);
         }
@@ -317,7 +317,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.Application
             return new PipeBreakCustomScalingUserControlModel(DomainApplicationModel, MainScoreEditorModel);
         }
 
-        public void SetActivesScenario()
+        public void SetActiveScenario()
         {
             m_intActiveScenarioID = AssignedProject.DomainDataSet.ScenarioManager.ActiveScenarioID;
             ReferenceField activeScenarioIDField = new ReferenceField(AssignedProject.DomainDataSet.FieldManager.SupportElementField("MainScore_RepresentativeScenarioID", MainScore) as IEditField);
@@ -339,12 +339,12 @@ namespace Syrofen.Water.PipeRenewalPlanner.Application
         private MainScoreListViewEditorModel NewMainScoreEditorModel()
         {
             // Check if it's the current project
-            if (AssignedProject != ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject)
+            if (AssignedProject != DomainApplicationModel.ProjectManager.CurrentProject)
             {
                 return null;
             }
 
-            IDomainProject currentProject = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
+            IDomainProject currentProject = DomainApplicationModel.ProjectManager.CurrentProject;
             ISupportElementManager
                 mainScoreManager = currentProject.DomainDataSet.SupportElementManager(MainScore);
 
@@ -361,7 +361,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.Application
         private MainScorePipeResultsTableEditorModel NewResultsTableModel()
         {
             // Check if it's the current project
-            if (AssignedProject != ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject)
+            if (AssignedProject != DomainApplicationModel.ProjectManager.CurrentProject)
             {
                 return null;
             }
@@ -428,7 +428,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.Application
         private void UndoManager_UndoChanged(object aobject, UndoChangedEventArgs e)
         {
             // Check if it's the current project
-            if (AssignedProject != ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject)
+            if (AssignedProject != DomainApplicationModel.ProjectManager.CurrentProject)
             {
                 return;
             }

@@ -61,10 +61,10 @@ namespace Syrofen.Water.PipeRenewalPlanner.Forms
 
 			// Bind Capacity
 			customScalingUserControlCapacity.LoadUserControl(
-				MainScoreEditorFormModel.NewCapcityCustomScalingUserControlModel());
+				MainScoreEditorFormModel.NewCapacityCustomScalingUserControlModel());
 
 			customScalingUserControlGradientCapacity.LoadUserControl(
-				MainScoreEditorFormModel.NewCapcityCustomGradientScalingUserControlModel());
+				MainScoreEditorFormModel.NewCapacityCustomGradientScalingUserControlModel());
 
 			// Bind Criticality
 			fieldDefinitionControlCriticalitySegmentType.FieldDefinition =
@@ -144,12 +144,12 @@ namespace Syrofen.Water.PipeRenewalPlanner.Forms
 		{
 			// Build Image List
 			ImageList imageList = new ImageList();
-			imageList.Images.Add((Icon) GraphicResourceManager.Current["new"]);
-			imageList.Images.Add((Icon) GraphicResourceManager.Current["delete"]);
-			imageList.Images.Add((Icon) GraphicResourceManager.Current["rename"]);
-			imageList.Images.Add((Icon) GraphicResourceManager.Current["duplicate"]);
-			imageList.Images.Add((Icon) GraphicResourceManager.Current["compute"]);
-			imageList.Images.Add((Icon) GraphicResourceManager.Current["help"]);
+			imageList.Images.Add(GraphicResourceManager.Current["new"]);
+			imageList.Images.Add(GraphicResourceManager.Current["delete"]);
+			imageList.Images.Add(GraphicResourceManager.Current["rename"]);
+			imageList.Images.Add(GraphicResourceManager.Current["duplicate"]);
+			imageList.Images.Add(GraphicResourceManager.Current["compute"]);
+			imageList.Images.Add(GraphicResourceManager.Current["help"]);
 
 			// General Toolbar Images
 			toolStripMainScore.ImageList = imageList;
@@ -167,12 +167,12 @@ namespace Syrofen.Water.PipeRenewalPlanner.Forms
 
 			// List View Images
 			ImageList listviewImageList = new ImageList();
-			listviewImageList.Images.Add((Icon) GraphicResourceManager.Current["pipeasset32"]);
+			listviewImageList.Images.Add(GraphicResourceManager.Current["pipeasset32"]);
 			listViewControlMainScore.ListViewLargeImageList = listviewImageList;
 			listViewControlMainScore.ListViewSmallImageList = listviewImageList;
 
 			// Form
-			Icon = (Icon) GraphicResourceManager.Current["pipeasset32"];
+			Icon = GraphicResourceManager.Current["pipeasset32"];
 		}
 
 		protected override void InitializeEvents()
@@ -351,7 +351,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.Forms
 				case "Duplicate":
 					{
 						DomainElementEditorModelBase editorModel =
-							(DomainElementEditorModelBase) (object) listViewControlMainScore.ListViewModel;
+							(DomainElementEditorModelBase) listViewControlMainScore.ListViewModel;
 						editorModel.Copy(editorModel.ElementId);
 						break;
 					}
@@ -443,7 +443,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.Forms
 			}
 
 			// CustomScale User Controls
-			if (IsVeleocityScoreActive())
+			if (IsVelocityScoreActive())
 			{
 				customScalingUserControlCapacity.Visible = true;
 				customScalingUserControlCapacity.Enabled = radioButtonUseCustomCapacityScaling.Checked;
@@ -457,7 +457,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.Forms
 			}
 		}
 
-		private bool IsVeleocityScoreActive()
+		private bool IsVelocityScoreActive()
 		{
 			IBindingFieldDefinition bindingFieldDefinition =
 				MainScoreEditorFormModel.MainScoreEditorModel.BindingFieldDefinitionNamed("CapacityScoreType");
@@ -477,7 +477,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.Forms
 
 		private bool IsCustomCapacityScalingActive()
 		{
-			if (IsVeleocityScoreActive())
+			if (IsVelocityScoreActive())
 			{
 				// Velocity
 				return 
@@ -519,7 +519,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.Forms
 
 		private void radioButtonDoNotUseCustomCapacityScaling_CheckedChanged(object sender, EventArgs e)
 		{
-			if (IsVeleocityScoreActive())
+			if (IsVelocityScoreActive())
 			{
 				MainScoreEditorFormModel.MainScoreEditorModel.BindingFieldDefinitionNamed(
 					"MainScore_UseCustomCapacityScale").Value = false;
@@ -535,7 +535,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.Forms
 
 		private void radioButtonUseCustomCapacityScaling_CheckedChanged(object sender, EventArgs e)
 		{
-			if (IsVeleocityScoreActive())
+			if (IsVelocityScoreActive())
 			{
 				MainScoreEditorFormModel.MainScoreEditorModel.BindingFieldDefinitionNamed(
 					"MainScore_UseCustomCapacityScale").Value = true;
@@ -610,7 +610,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.Forms
 
 		private void flexGridControlResults_BeforeSortAndFilter(object sender, EventArgs e)
 		{
-			MainScoreEditorFormModel.SetActivesScenario();
+			MainScoreEditorFormModel.SetActiveScenario();
 		}
 
 		private void flexGridControlResults_AfterSortAndFilter(object sender, EventArgs e)
