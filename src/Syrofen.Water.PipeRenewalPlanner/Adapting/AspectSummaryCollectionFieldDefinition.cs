@@ -58,7 +58,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.Adapting
         #region overrides
 
         /// <summary>
-        /// Creates a new AspectSummaryTableEditorModel from the provided collection
+        /// Creates a new AspectSummaryCollectionTableEditorModel from the provided collection
         /// </summary>
         /// <param name="acollection"></param>
         /// <returns></returns>

@@ -141,9 +141,9 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel {
 		#region Overriden Methods
 
 		protected override void InitializeCopiedElement(int id) {
-			Support.IEditField noteField = new Domain.ModelingObjects.ReferenceField(Manager.DomainDataSet.FieldManager.SupportElementField("MainScore_RepresentativeScenarioID", "MainScore") as Support.IEditField);
+			Support.IEditField representativeScenarioField = new Domain.ModelingObjects.ReferenceField(Manager.DomainDataSet.FieldManager.SupportElementField("MainScore_RepresentativeScenarioID", "MainScore") as Support.IEditField);
 
-			noteField.SetValue(id, 0);
+			representativeScenarioField.SetValue(id, 0);
 
 			base.InitializeCopiedElement(id);
 		}
@@ -238,7 +238,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel {
 			//IgnoreShortStubsStubLength:
 			field = Manager.DomainDataSet.FieldManager.SupportElementField("IgnoreShortStubsType_StubLength", "MainScore");
 			FieldDefinitions.Add(new Framework.Adapting.UnitizedDomainFieldDefinition(this, field, field.Name, (field as Support.IEditField).DefaultValue, NumericPresentationManager[(field as Domain.IDomainField).FieldType.NumericFormatterName]));
-			(FieldDefinitions[FieldDefinitions.Count - 1] as Framework.Adapting.FieldDefinitionBase).ReadOnlyDelegate = new Framework.Adapting.ReadOnlyDelegate(StubLengthReadOnly);
+			FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new Framework.Adapting.ReadOnlyDelegate(StubLengthReadOnly);
 
 			//UseCustomCriticalityScale:
 			field = Manager.DomainDataSet.FieldManager.SupportElementField("MainScore_UseCustomCriticalityScale", "MainScore");
@@ -300,7 +300,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel {
 			Support.IEditField aspectID = aspectSummaryCollectionRecord.Field("AspectSummaryCollection_AspectID") as Support.IEditField;
 			Support.IEditField aspectWeight = aspectSummaryCollectionRecord.Field("AspectSummaryCollection_Weight") as Support.IEditField;
 
-			// Capacity Score - checked = true
+			// Pipe Break - checked = true
 			int index = aspectSummaryCollectionRecord.Add();
 			aspectChecked.SetValue(index, true);
 			aspectID.SetValue(index, -1);
@@ -310,12 +310,12 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel {
 			aspectChecked.SetValue(index, true);
 			aspectID.SetValue(index, -2);
 
-			// Break Risk - checked = true
+			// Capacity - checked = true
 			index = aspectSummaryCollectionRecord.Add();
 			aspectChecked.SetValue(index, true);
 			aspectID.SetValue(index, -3);
 
-			// Capacity Gradient - checked = false
+			// Hydraulic Risk - checked = false
 			index = aspectSummaryCollectionRecord.Add();
 			aspectChecked.SetValue(index, false);
 			aspectID.SetValue(index, -4);
@@ -682,8 +682,8 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel {
 			// Add the existing, valid, elements if they are not currently in the list.
 			Support.HmIDCollection scenarioIDs = Manager.DomainDataSet.ScenarioManager.ElementIDs();
 
-			Support.IField aspectScenarioMap = Manager.DomainDataSet.FieldManager.SupportElementField("MainScore_RepresentativeScenarioID", "MainScore");
-			Support.HmIDToObjectHashtable scenarios = (Support.HmIDToObjectHashtable) aspectScenarioMap.GetValues();
+			Support.IField representativeScenarioField = Manager.DomainDataSet.FieldManager.SupportElementField("MainScore_RepresentativeScenarioID", "MainScore");
+			Support.HmIDToObjectHashtable scenarios = (Support.HmIDToObjectHashtable) representativeScenarioField.GetValues();
 
 			for (int i = 0; i < scenarioIDs.Count; i++) {
 				scenarioID = scenarioIDs[i];

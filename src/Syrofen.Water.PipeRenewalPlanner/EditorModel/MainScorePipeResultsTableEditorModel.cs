@@ -25,7 +25,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
 		private IDictionary<string, int> m_alternativeIDs;
 		// Class Constructors
 		public MainScorePipeResultsTableEditorModel(int mainScoreID, int aspectScenarioID, IModelingElementManager manager, NumericPresentationManager npm, DomainElementEventChannel channel, UndoManager undomanager, IDomainProject project)
-			: base("IdahoPipe", (int)FlexTableContentType.MainScorePipeResults, manager, npm, channel, undomanager, project, (IApplicationModel)project.ProjectManager.ApplicationModel, null)
+			: base("IdahoPipe", (int)FlexTableContentType.MainScorePipeResults, manager, npm, channel, undomanager, project, project.ProjectManager.ApplicationModel, null)
 		{
 			m_intAspectScenarioID = aspectScenarioID;
             if (AspectScenarioID == 0)
@@ -34,7 +34,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
             }
 			GetPipeFieldDefinitions();
             m_intMainScoreID = mainScoreID;
-			GetPhysicalAlternativeID(aspectScenarioID);
+			UpdateAspectScenarioID(aspectScenarioID);
             InitializeFieldDefinitions();
             
 
@@ -47,7 +47,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
 			FieldDefinitions.Clear();
 			ColumnDefinitions.Clear();
 			PipeFieldDefinitions.Clear();
-			if (GetPhysicalAlternativeID(aspectScenarioID))
+			if (UpdateAspectScenarioID(aspectScenarioID))
 			{
 				AlternativeIDMap.Clear();
 			}
@@ -75,9 +75,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
 			IField field = Manager.ModelingElementField(ModelingElementField.ElementID.ToString());
 			IField labelField = Manager.ModelingElementField(ModelingElementField.Label.ToString());
 
-			string astring;
-            astring = TextManager.Current["hfe.FlexTableEditorModelElementIDElementValue", field.GetValue(ElementIdAt(aindex)).ToString(), labelField.GetValue(ElementIdAt(aindex)).ToString()];
-			return astring;
+            return TextManager.Current["hfe.FlexTableEditorModelElementIDElementValue", field.GetValue(ElementIdAt(aindex)).ToString(), labelField.GetValue(ElementIdAt(aindex)).ToString()];
 		}
 
 		#region IEditable Properties
@@ -236,7 +234,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
             FieldDefinitions.Add(new PipeUnitizedResultFieldDefinition(this, field as IResultNonTimeVariantField, Manager.DomainDataSet.ScenarioManager, NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName], null, new ElementIdDelegate(GetAspectScenarioID)));
             if (PipeFieldDefinitions.ContainsKey("IdahoPipeLengthResults_PipeUnifiedLength"))
             {
-                PipeFieldDefinitions["IdahoPipeLengthResults_PipeUnifiedLength"] = FieldDefinitions[FieldDefinitions.Count - 1] as IFieldDefinition;
+                PipeFieldDefinitions["IdahoPipeLengthResults_PipeUnifiedLength"] = FieldDefinitions[FieldDefinitions.Count - 1];
             }
             field = Manager.DomainDataSet.FieldManager.AlternativeField("Physical_InstallationYear", AlternativeType.Physical.ToString(), DomainElementType.IdahoPipe, AlternativeIDFor(AlternativeType.Physical.ToString()));
             FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, (field as IEditField).DefaultValue));
@@ -285,7 +283,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
             base.InitializeFieldDefinitions();
             for (int i = 0; i < FieldDefinitions.Count; i++)
             {
-                IFieldDefinition fieldDef = FieldDefinitions[i] as IFieldDefinition;
+                IFieldDefinition fieldDef = FieldDefinitions[i];
                 if (!PipeFieldDefinitions.ContainsKey(fieldDef.Name))
                 {
                     if(fieldDef is ResultFieldDefinitionBase)
@@ -333,7 +331,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
 			ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("Physical_InstallationYear"), 15));
         }
 
-		private bool GetPhysicalAlternativeID(int aspectScenarioID)
+		private bool UpdateAspectScenarioID(int aspectScenarioID)
 		{
 			if ((aspectScenarioID == 0) && (AspectScenarioID == Manager.DomainDataSet.ScenarioManager.ActiveScenarioID))
             {
@@ -406,22 +404,22 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
             {
                 resultField = Manager.DomainDataSet.FieldManager.ResultField(resultName, NumericalEngineType.MainScoreNumericalEngine.ToString(), ResultRecordType.MainScoreResults.ToString());
                 FieldDefinitions.Add(new MainScoreUnitizedResultFieldDefinition(this, resultField as IResultNonTimeVariantField, Manager.DomainDataSet.ScenarioManager, NumericPresentationManager[(resultField as IDomainField).FieldType.NumericFormatterName], null, new ElementIdDelegate(GetAspectScenarioID)));
-                ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitions[FieldDefinitions.Count - 1] as IFieldDefinition, 15));
+                ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitions[FieldDefinitions.Count - 1], 15));
             }
 		}
 
         private IField GetField(int aspectID)
         {
             ISupportElementManager supportManager = Manager.DomainDataSet.SupportElementManager(SupportElementRecordType.MainScoreAspect);
-            IField supportField = null;
+            IField aspectField = null;
 
-            IField fn = supportManager.SupportElementField(FieldsMainScoreAspect.MainScoreAspect_FieldName.ToString());
-            IField aft = supportManager.SupportElementField(FieldsMainScoreAspect.MainScoreAspect_AlternativeTypeName.ToString());
-            IField rrn = supportManager.SupportElementField(FieldsMainScoreAspect.MainScoreAspect_ResultRecordTypeName.ToString());
+            IField fieldNameField = supportManager.SupportElementField(FieldsMainScoreAspect.MainScoreAspect_FieldName.ToString());
+            IField alternativeTypeNameField = supportManager.SupportElementField(FieldsMainScoreAspect.MainScoreAspect_AlternativeTypeName.ToString());
+            IField resultRecordTypeNameField = supportManager.SupportElementField(FieldsMainScoreAspect.MainScoreAspect_ResultRecordTypeName.ToString());
 
-            string fieldName = fn.GetValue(aspectID) as string;
-            string altTypeName = aft.GetValue(aspectID) as string;
-            string resultRecordName = rrn.GetValue(aspectID) as string;
+            string fieldName = fieldNameField.GetValue(aspectID) as string;
+            string altTypeName = alternativeTypeNameField.GetValue(aspectID) as string;
+            string resultRecordName = resultRecordTypeNameField.GetValue(aspectID) as string;
 
             IDomainElementManager dem = Manager as IDomainElementManager;
             
@@ -431,19 +429,19 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
                 if(altTypeName != string.Empty && resultRecordName == string.Empty)
                 {
                     //alternative field
-                    supportField = Manager.DomainDataSet.FieldManager.AlternativeField(fieldName, altTypeName, DomainElementType.IdahoPipe, AlternativeIDFor(altTypeName));
+                    aspectField = Manager.DomainDataSet.FieldManager.AlternativeField(fieldName, altTypeName, DomainElementType.IdahoPipe, AlternativeIDFor(altTypeName));
                 }
                 else if (altTypeName == string.Empty && resultRecordName != string.Empty)
                 {
-                    supportField = dem.ResultField(fieldName, resultRecordName);
+                    aspectField = dem.ResultField(fieldName, resultRecordName);
                 }
                 else
                 {
-                    supportField = (dem as IModelingElementManager).ModelingElementField(fieldName);
+                    aspectField = dem.ModelingElementField(fieldName);
                 }
             }
             
-            return supportField;
+            return aspectField;
         }
 
         private bool IsCapacityVelocityScore()

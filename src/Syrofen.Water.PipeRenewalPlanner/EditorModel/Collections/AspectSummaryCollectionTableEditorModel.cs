@@ -88,7 +88,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections {
 			((ChoiceDomainFieldDefinition) FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
 			((ChoiceDomainFieldDefinition) FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(GetAspects);
 			((DomainFieldDefinition) FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
-			FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(GetAspectReadIDOnly);
+			FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(GetAspectIDReadOnly);
 			FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["Edit"], new SimpleCommand(new CommandDelegate(EditAspect))));
 
 			field = new ReferenceField(CollectionFieldListManager.Field("AspectSummaryCollection_SelectionSetID") as IEditField);
@@ -166,7 +166,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections {
 
 		private IList GetScenarios(IFieldDefinition fd, int id) {
 			IPositioningFieldDefinition aspectID = (IPositioningFieldDefinition) FieldDefinitionNamed("AspectSummaryCollection_AspectID");
-			ModelingElementManagerWrapper m1;
+			ModelingElementManagerWrapper scenarioWrapper;
 
 			// hydraulic score
 			if (((int) aspectID.GetValueAt(id)) == -4) {
@@ -175,12 +175,12 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections {
 
 				return ilNotApplicable;
 			} else {
-				m1 = new ModelingElementManagerWrapper(DomainDataSet.ScenarioManager, true, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.NameValuePair), ChoiceFormat);
-				return m1.AvailableChoices(fd, id);
+				scenarioWrapper = new ModelingElementManagerWrapper(DomainDataSet.ScenarioManager, true, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.NameValuePair), ChoiceFormat);
+				return scenarioWrapper.AvailableChoices(fd, id);
 			}
 		}
 
-		private bool GetAspectReadIDOnly(IFieldDefinition fd, int id) {
+		private bool GetAspectIDReadOnly(IFieldDefinition fd, int id) {
 			IPositioningFieldDefinition aspectID = (IPositioningFieldDefinition) FieldDefinitionNamed("AspectSummaryCollection_AspectID");
 			IPositioningFieldDefinition useAspect = (IPositioningFieldDefinition) FieldDefinitionNamed("AspectSummaryCollection_UseAspect");
 
@@ -190,7 +190,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections {
 		private bool GetReadOnlyState(IFieldDefinition fd, int id) {
 			IPositioningFieldDefinition aspectID = (IPositioningFieldDefinition)FieldDefinitionNamed("AspectSummaryCollection_AspectID");
 
-			if (((INamable) fd).Name == "AspectSummaryCollection_ScenarioID" || ((INamable) fd).Name == "AspectSummaryCollection_ComputeScenario") {
+			if (fd.Name == "AspectSummaryCollection_ScenarioID" || fd.Name == "AspectSummaryCollection_ComputeScenario") {
 				// hydraulic score
 				if (((int) aspectID.GetValueAt(id)) == -4)
 					return true;
@@ -202,10 +202,10 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections {
 		}
 
 		private void EditAspect() {
-			MainScoreAspectEditorFormModel spProfEditorFormModel = new MainScoreAspectEditorFormModel(AssignedProject);
-			MainScoreAspectEditorForm frmSPP = new MainScoreAspectEditorForm(spProfEditorFormModel);
+			MainScoreAspectEditorFormModel aspectEditorFormModel = new MainScoreAspectEditorFormModel(AssignedProject);
+			MainScoreAspectEditorForm aspectEditorForm = new MainScoreAspectEditorForm(aspectEditorFormModel);
 
-			FormLibrary.ShowDialog(frmSPP, AssignedProject.ProjectManager.ApplicationModel.UserInterface.OwnerWindow, true);
+			FormLibrary.ShowDialog(aspectEditorForm, AssignedProject.ProjectManager.ApplicationModel.UserInterface.OwnerWindow, true);
 
 			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ChangeAll));
 		}
