@@ -196,19 +196,19 @@ namespace Syrofen.Water.PipeRenewalPlanner.Adapting
             string prefix)
         {
             IResultFieldType resultFieldType;
-            IDomainElementType aspectElementType;
+            IDomainElementType pipeElementType;
             INumericalEngineType engineType;
 
             if (!mainScoreResultRecordType.FieldTypeExists(fieldName))
             {
-                resultFieldType = (IResultFieldType)mainScoreResultRecordType.AddFieldType(fieldName, FieldDataType.dataDouble);
+                resultFieldType = mainScoreResultRecordType.AddFieldType(fieldName, FieldDataType.dataDouble);
                 resultFieldType.Category = TextManager.Current["MainScoreResults"];
                 resultFieldType.IsTimeVariant = false;
                 resultFieldType.Label = TextManager.Current["CustomAspectLabel", TextManager.Current[prefix], aspectLabel];
 
-                // Associate the result field with the CustomAspect element type
-                aspectElementType = DomainDataSet.DomainDataSetType().DomainElementType(69);
-                aspectElementType.AddResultFieldType((int)resultFieldType.Id);
+                // Associate the result field with the pipe element type
+                pipeElementType = DomainDataSet.DomainDataSetType().DomainElementType(69);
+                pipeElementType.AddResultFieldType(resultFieldType.Id);
 
                 // Set the storage unit for this field type
                 resultFieldType.StorageUnit(storageUnit);
@@ -218,11 +218,11 @@ namespace Syrofen.Water.PipeRenewalPlanner.Adapting
 
                 // Associate the result field with the scoring engine element type
                 engineType = DomainDataSet.DomainDataSetType().NumericalEngineType("MainScoreNumericalEngine");
-                engineType.AddResultFieldType((int)resultFieldType.Id);
+                engineType.AddResultFieldType(resultFieldType.Id);
             }
             else
             {
-                resultFieldType = (IResultFieldType)mainScoreResultRecordType.FieldType(fieldName);
+                resultFieldType = mainScoreResultRecordType.FieldType(fieldName);
                 resultFieldType.Category = TextManager.Current["MainScoreResults"];
                 resultFieldType.Label = TextManager.Current["CustomAspectLabel", TextManager.Current[prefix], aspectLabel];
             }
@@ -234,7 +234,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.Adapting
         {
             if (mainScoreResultRecordType.FieldTypeExists(fieldName))
             {
-                IResultFieldType resultFieldType = mainScoreResultRecordType.FieldType(fieldName) as IResultFieldType;
+                IResultFieldType resultFieldType = mainScoreResultRecordType.FieldType(fieldName);
 
                 if (resultFieldType != null)
                 {

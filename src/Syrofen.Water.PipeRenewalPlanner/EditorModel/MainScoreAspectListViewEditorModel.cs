@@ -68,15 +68,15 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
 			FieldNameProperties fieldname = null;
 			if (ifield is IDomainElementField)
 			{
-				fieldname = (FieldNameProperties)( new DomainElementFieldNameProperties((IDomainElementField)ifield));
+				fieldname = new DomainElementFieldNameProperties((IDomainElementField)ifield);
 			}
 			else if (ifield is IResultField)
 			{
-				fieldname = (FieldNameProperties)( new ResultFieldNameProperties((IResultField)ifield));
+				fieldname = new ResultFieldNameProperties((IResultField)ifield);
 			}
 			else if (ifield is IModelingElementField)
 			{
-				fieldname = (FieldNameProperties)( new ModelingElementFieldNameProperties(ifield));
+				fieldname = new ModelingElementFieldNameProperties(ifield);
 			}
 
 			( (IBindingFieldDefinition)FieldDefinitionNamed("MainScoreAspect_FieldName") ).Value = fieldname;
@@ -169,15 +169,15 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
 				if (field is IResultField)
 				{
 					int activescenarioid = manager.DomainDataSet.ScenarioManager.ActiveScenarioID;
-					HmIDCollection elementids = new HmIDCollection(new int[] {PipeElementTypeID});
+					HmIDCollection elementtypeids = new HmIDCollection(new int[] {PipeElementTypeID});
 					StatisticType[] statistics = new StatisticType[] {StatisticType.Min, StatisticType.Max};
 					if (quick)
 					{
-						results = ((IResultFieldStatistics)field).GetStatisticsEstimate(activescenarioid, elementids, statistics, null);
+						results = ((IResultFieldStatistics)field).GetStatisticsEstimate(activescenarioid, elementtypeids, statistics, null);
 					}
 					else
 					{
-						results = ((IResultFieldStatistics)field).GetStatistics(activescenarioid, elementids, statistics, null);
+						results = ((IResultFieldStatistics)field).GetStatistics(activescenarioid, elementtypeids, statistics, null);
 					}
 				}
 				else
@@ -411,8 +411,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
 
 						if (df == null)
 						{
-							IField nullField = new NullDomainField(String.Empty, String.Empty);
-							return nullField;
+							return new NullDomainField(String.Empty, String.Empty);
 						}
 						else
 						{
@@ -466,7 +465,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
 			(((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count-1])).ChoiceDisplayMember = "Key";
 			(((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count-1])).ChoiceValueMember = "Value";
 			(((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count-1])).ChoicesDelegate = new ChoicesDelegate( AvailableFields );
-			((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count-1]).ExtraEditCommands.Add( new CommandItem( TextManager.Current["Select"], new SimpleCommand(new CommandDelegate(this.QuickAttributeSelect))));
+			FieldDefinitions[FieldDefinitions.Count-1].ExtraEditCommands.Add( new CommandItem( TextManager.Current["Select"], new SimpleCommand(new CommandDelegate(this.QuickAttributeSelect))));
 
 			f = SupportElementField("MainScoreAspect_AboveRangeScore");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, ((IEditField)f).DefaultValue, NumericPresentationManager[((IDomainField)f).FieldType.NumericFormatterName]));
@@ -582,8 +581,8 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
 				}
 				case FieldType.Result:
 				{
-					string activetypname = ((ResultFieldNameProperties)afieldName).RecordTypeName;
-					field = pipeManager.ResultField(fieldname, activetypname);
+					string recordtypename = ((ResultFieldNameProperties)afieldName).RecordTypeName;
+					field = pipeManager.ResultField(fieldname, recordtypename);
 					break;
 				}
 				default:
@@ -598,10 +597,10 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
 		{
 			if (m_listAvailableFields == null)
 			{
-				IDomainElementManager domainelementtags = Manager.DomainDataSet.DomainElementManager(PipeElementTypeID);
+				IDomainElementManager pipeManager = Manager.DomainDataSet.DomainElementManager(PipeElementTypeID);
 
-				FieldCollection fields = domainelementtags.SupportedFields();
-				fields.AddRange(domainelementtags.SupportedResultFields());
+				FieldCollection fields = pipeManager.SupportedFields();
+				fields.AddRange(pipeManager.SupportedResultFields());
 
 				IList ilist = new System.Collections.ArrayList(fields.Count);
 
@@ -625,15 +624,15 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
 
 								if (field is IDomainElementField)
 								{
-									fieldproperties = (FieldNameProperties)(new DomainElementFieldNameProperties((IDomainElementField)field));
+									fieldproperties = new DomainElementFieldNameProperties((IDomainElementField)field);
 								}
 								else if (field is IResultField)
 								{
-									fieldproperties = (FieldNameProperties)(new ResultFieldNameProperties((IResultField)field));
+									fieldproperties = new ResultFieldNameProperties((IResultField)field);
 								}
 								else if (field is IModelingElementField)
 								{
-									fieldproperties = (FieldNameProperties)(new ModelingElementFieldNameProperties(field));
+									fieldproperties = new ModelingElementFieldNameProperties(field);
 								}
 
 								break;

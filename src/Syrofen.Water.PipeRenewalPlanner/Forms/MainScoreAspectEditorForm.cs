@@ -200,9 +200,9 @@ namespace Syrofen.Water.PipeRenewalPlanner.Forms
             toolStripButtonHelp.ImageIndex = 4;
             this.Icon = GraphicResourceManager.Current["aspect"];
 
-            ImageList tmslImageList = new ImageList();
-            tmslImageList.Images.Add(GraphicResourceManager.Current["aspect"]);
-            listViewControlMainScoreAspect.ListViewSmallImageList = tmslImageList;
+            ImageList listviewImageList = new ImageList();
+            listviewImageList.Images.Add(GraphicResourceManager.Current["aspect"]);
+            listViewControlMainScoreAspect.ListViewSmallImageList = listviewImageList;
         }
         #endregion // InitializeVisually
 
