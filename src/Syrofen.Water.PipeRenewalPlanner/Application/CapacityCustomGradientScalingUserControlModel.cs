@@ -24,8 +24,8 @@ namespace Syrofen.Water.PipeRenewalPlanner.Application
         {
             DynamicUnitizedDomainFieldDefinition udfdMin = (DynamicUnitizedDomainFieldDefinition)MinimumFieldDefinition;
             DynamicUnitizedDomainFieldDefinition udfdMax = (DynamicUnitizedDomainFieldDefinition)MaximumFieldDefinition;
-            double min = Convert.ToDouble( ( (BindingFieldDefinitionBase)udfdMin ).Value );
-            double max = Convert.ToDouble( ( (BindingFieldDefinitionBase)udfdMax ).Value );
+            double min = Convert.ToDouble( udfdMin.Value );
+            double max = Convert.ToDouble( udfdMax.Value );
             int steps = Convert.ToInt32( StepsFieldDefinition.Value );
 
             ( (CapacityGradientCollectionTableEditorModel)tableModel ).InitializeData( min, max, steps );

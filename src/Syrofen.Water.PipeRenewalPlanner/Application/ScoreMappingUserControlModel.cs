@@ -22,32 +22,32 @@ namespace Syrofen.Water.PipeRenewalPlanner.Application
             m_editorModel = aspectEditorModel;
         }
 
-        public void InitializeScoreMaps(ScoreCollectionTableModelBase CurrentScoreMappingTable)
+        public void InitializeScoreMaps(ScoreCollectionTableModelBase currentScoreMappingTable)
         {
-            double dblLowerScore = double.NaN;
-            double dblUpperScore = double.NaN;
-            DynamicUnitizedDomainFieldDefinition lowScoreField = MainScoreAspectEditorModel.FieldDefinitionNamed("MainScoreAspect_Minimum") as DynamicUnitizedDomainFieldDefinition;
-            DynamicUnitizedDomainFieldDefinition highScoreField = MainScoreAspectEditorModel.FieldDefinitionNamed("MainScoreAspect_Maximum") as DynamicUnitizedDomainFieldDefinition;
+            double dblMinimum = double.NaN;
+            double dblMaximum = double.NaN;
+            DynamicUnitizedDomainFieldDefinition minimumField = MainScoreAspectEditorModel.FieldDefinitionNamed("MainScoreAspect_Minimum") as DynamicUnitizedDomainFieldDefinition;
+            DynamicUnitizedDomainFieldDefinition maximumField = MainScoreAspectEditorModel.FieldDefinitionNamed("MainScoreAspect_Maximum") as DynamicUnitizedDomainFieldDefinition;
 
-            dblLowerScore = (CurrentScoreMappingTable.FieldDataType == FieldDataType.dataDateTime ? DateTime.Parse((string)lowScoreField.Value, System.Globalization.CultureInfo.CurrentCulture).ToOADate() : Convert.ToDouble(lowScoreField.Value, System.Globalization.CultureInfo.CurrentCulture));
-            dblUpperScore = (CurrentScoreMappingTable.FieldDataType == FieldDataType.dataDateTime ? DateTime.Parse((string)highScoreField.Value, System.Globalization.CultureInfo.CurrentCulture).ToOADate() : Convert.ToDouble(highScoreField.Value, System.Globalization.CultureInfo.CurrentCulture));
+            dblMinimum = (currentScoreMappingTable.FieldDataType == FieldDataType.dataDateTime ? DateTime.Parse((string)minimumField.Value, System.Globalization.CultureInfo.CurrentCulture).ToOADate() : Convert.ToDouble(minimumField.Value, System.Globalization.CultureInfo.CurrentCulture));
+            dblMaximum = (currentScoreMappingTable.FieldDataType == FieldDataType.dataDateTime ? DateTime.Parse((string)maximumField.Value, System.Globalization.CultureInfo.CurrentCulture).ToOADate() : Convert.ToDouble(maximumField.Value, System.Globalization.CultureInfo.CurrentCulture));
             int intNumberSteps = int.Parse(MainScoreAspectEditorModel.BindingFieldDefinitionNamed("MainScoreAspect_Steps").Value.ToString());//this seems to be the only way to get the final user entered Value. 
 
-            CurrentScoreMappingTable.InitializeScoreMaps(dblLowerScore, dblUpperScore, intNumberSteps);
+            currentScoreMappingTable.InitializeScoreMaps(dblMinimum, dblMaximum, intNumberSteps);
         }
 
         public virtual ScoreCollectionTableModelBase NewColorMappingTableEditorModel(string name, IField initialField)
         {
-            var lIField = AssignedProject.DomainDataSet.FieldManager.SupportElementField(name, "MainScoreAspect");
+            var scoreCollectionField = AssignedProject.DomainDataSet.FieldManager.SupportElementField(name, "MainScoreAspect");
             ICollectionFieldListManager collectionFieldListManager = null;
 
             if (MainScoreAspectEditorModel.ElementId > -1)
             {
-                collectionFieldListManager = (ICollectionFieldListManager)lIField.GetValue(MainScoreAspectEditorModel.ElementId);
+                collectionFieldListManager = (ICollectionFieldListManager)scoreCollectionField.GetValue(MainScoreAspectEditorModel.ElementId);
             }
             else
             {
-                collectionFieldListManager = ((ICollectionField)lIField).GetEmptyCollectionFieldListManager();
+                collectionFieldListManager = ((ICollectionField)scoreCollectionField).GetEmptyCollectionFieldListManager();
             }
 
             ScoreCollectionTableModelBase scoreCollectionTableModel = null;

@@ -24,7 +24,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections {
 				RemoveIndices(indices);
 			}
 
-			DynamicUnitizedDomainFieldDefinition velocityField = (DynamicUnitizedDomainFieldDefinition) FieldDefinitionNamed("CapacityGradientCollection_HeadLossGradient");
+			DynamicUnitizedDomainFieldDefinition headLossGradientField = (DynamicUnitizedDomainFieldDefinition) FieldDefinitionNamed("CapacityGradientCollection_HeadLossGradient");
 			DynamicUnitizedDomainFieldDefinition scoreField = (DynamicUnitizedDomainFieldDefinition) FieldDefinitionNamed("CapacityGradientCollection_Score");
 
 			if (min >= max)
@@ -32,7 +32,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections {
 
 			if (steps == 1) {
 				int index = AddNew();
-				velocityField.SetValueAt(index, velocityField.NumericConversionHandler.StorageDoubleFromViewDouble(min));
+				headLossGradientField.SetValueAt(index, headLossGradientField.NumericConversionHandler.StorageDoubleFromViewDouble(min));
 				scoreField.SetValueAt(index, 100.0);
 				return;
 			}
@@ -43,7 +43,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections {
 
 			for (int i = 0; i < steps; i++) {
 				int index = AddNew();
-				velocityField.SetValueAt(index, velocityField.NumericConversionHandler.StorageDoubleFromViewDouble(min + (i+1)*step));
+				headLossGradientField.SetValueAt(index, headLossGradientField.NumericConversionHandler.StorageDoubleFromViewDouble(min + (i+1)*step));
 				scoreField.SetValue(index, scoreField.NumericConversionHandler.StorageDoubleFromViewDouble(i*scoreStep));
 			}
 		}

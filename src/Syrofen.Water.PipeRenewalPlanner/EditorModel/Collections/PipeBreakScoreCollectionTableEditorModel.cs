@@ -40,7 +40,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections
 			}
 
 
-			DynamicUnitizedDomainFieldDefinition d_criticality = ( DynamicUnitizedDomainFieldDefinition ) this.FieldDefinitionNamed( "PipeBreakScoreCollection_BreakRate" );
+			DynamicUnitizedDomainFieldDefinition d_breakRate = ( DynamicUnitizedDomainFieldDefinition ) this.FieldDefinitionNamed( "PipeBreakScoreCollection_BreakRate" );
 			DynamicUnitizedDomainFieldDefinition d_score = ( DynamicUnitizedDomainFieldDefinition ) this.FieldDefinitionNamed( "PipeBreakScoreCollection_Score" );
 
 			if ( min < max )
@@ -49,8 +49,8 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections
 				if ( steps == 1 )
 				{
 					liIdx = AddNew();
-					( ( FieldDefinitionBase ) d_criticality ).SetValueAt( liIdx, d_criticality.NumericConversionHandler.StorageDoubleFromViewDouble( min ) );
-					( ( FieldDefinitionBase ) d_score ).SetValueAt( liIdx, 100.0 );
+					d_breakRate.SetValueAt( liIdx, d_breakRate.NumericConversionHandler.StorageDoubleFromViewDouble( min ) );
+					d_score.SetValueAt( liIdx, 100.0 );
 				}
 				else
 				{
@@ -61,8 +61,8 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections
 					for ( int i = 0; i < steps; i++ )
 					{
 						liIdx = AddNew();
-						( ( FieldDefinitionBase ) d_criticality ).SetValueAt( liIdx , d_criticality.NumericConversionHandler.StorageDoubleFromViewDouble( min + ( i + 1 ) * interval ));
-						( ( DomainFieldDefinitionBase ) d_score ).SetValue( liIdx, d_score.NumericConversionHandler.StorageDoubleFromViewDouble( i * weight ) );
+						d_breakRate.SetValueAt( liIdx , d_breakRate.NumericConversionHandler.StorageDoubleFromViewDouble( min + ( i + 1 ) * interval ));
+						d_score.SetValue( liIdx, d_score.NumericConversionHandler.StorageDoubleFromViewDouble( i * weight ) );
 					}
 				}
 			}

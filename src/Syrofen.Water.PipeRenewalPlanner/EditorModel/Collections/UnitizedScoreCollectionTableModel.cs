@@ -74,24 +74,24 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections
             if( min < max )
             {
                 ClearElements();
-                DynamicUnitizedDomainFieldDefinition fdd = ((DynamicUnitizedDomainFieldDefinition)FieldDefinitionNamed( "CompareValue" ));
+                DynamicUnitizedDomainFieldDefinition fdd = (DynamicUnitizedDomainFieldDefinition)FieldDefinitionNamed( "CompareValue" );
 
                 if( steps == 1 ) //special case
                 {
-                    int id = this.AddNew();
-                    fdCompareValue.SetValueAt( id, fdd.NumericConversionHandler.StorageDoubleFromViewDouble( min) );
-                    fdScore.SetValueAt( id, 100.0 );
+                    int index = this.AddNew();
+                    fdCompareValue.SetValueAt( index, fdd.NumericConversionHandler.StorageDoubleFromViewDouble( min) );
+                    fdScore.SetValueAt( index, 100.0 );
                 }
                 else if( steps > 0 )
                 {
                     double increment = ( max - min ) / steps;
-                    double score = (100.0 / ( steps - 1.0 ) );  // step for score
+                    double scoreStep = 100.0 / ( steps - 1.0 );
 
                     for( int i = 0; i < steps; i++ )
                     {
-                        int id = this.AddNew();
-                        fdCompareValue.SetValueAt( id, fdd.NumericConversionHandler.StorageDoubleFromViewDouble( min + ( i + 1 ) * increment) );
-                        fdScore.SetValueAt( id, i * score );
+                        int index = this.AddNew();
+                        fdCompareValue.SetValueAt( index, fdd.NumericConversionHandler.StorageDoubleFromViewDouble( min + ( i + 1 ) * increment) );
+                        fdScore.SetValueAt( index, i * scoreStep );
                     }
                 }
             }
@@ -113,9 +113,9 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections
 
         protected override IFieldDefinition NewCompareValueFieldDefinition()
         {
-            IField f = FieldNamed( "UnitizedScoreCollection_Value" );
+            IField valueField = FieldNamed( "UnitizedScoreCollection_Value" );
 
-            IField tempField = new DynamicUnitizedField((f) as IUnitizedField );
+            IField dynamicValueField = new DynamicUnitizedField( valueField as IUnitizedField );
 
 
             if( null == DynamicFormatter )
@@ -132,7 +132,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections
                 }
             }
 
-            return new MainScoreDynamicUnitizedDomainFieldDefinition(this, tempField, "CompareValue", (tempField as IEditField).DefaultValue, DynamicFormatter );
+            return new MainScoreDynamicUnitizedDomainFieldDefinition(this, dynamicValueField, "CompareValue", (dynamicValueField as IEditField).DefaultValue, DynamicFormatter );
         }
 
         protected override string ScoreFieldName
