@@ -84,7 +84,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.Adapting
             // and do it our self.  The innsidious part is that you have to know what state your
             // scenario manager is in for this to work.  If this is done at the wrong time you get no
             // results
-            IResultDataConnection conn = ((IModelingElementManager)ScenarioManager).DomainDataSet.NumericalEngine("EpaNetEngine").ResultDataConnection;
+            IResultDataConnection conn = ScenarioManager.DomainDataSet.NumericalEngine("EpaNetEngine").ResultDataConnection;
             if (!conn.IsActive(parentId))
             {
                 conn.Open(parentId);

@@ -143,7 +143,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.Domain
         {
             string fieldName = (string)FieldNameField.GetValue( id );
             string alternativeTypeName = (string)AlternativeTypeNameField.GetValue( id );
-            string resultRecordTypeName = (string)ResultRecordNameTypeNameField.GetValue( id );
+            string resultRecordTypeName = (string)ResultRecordTypeNameField.GetValue( id );
             FieldDataType type = (FieldDataType)FieldDataTypeField.GetValue( id );
 
 
@@ -201,7 +201,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.Domain
 
             FieldNameField.SetValue( id, fieldName );
             AlternativeTypeNameField.SetValue( id, alternativeTypeName );
-            ResultRecordNameTypeNameField.SetValue( id, resultRecordTypeName );
+            ResultRecordTypeNameField.SetValue( id, resultRecordTypeName );
         }
 
         private IDictionary<int, FieldNameProperties> Values
@@ -244,7 +244,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.Domain
                 return m_fieldAlternativeTypeName;
             }
         }
-        private IEditField ResultRecordNameTypeNameField
+        private IEditField ResultRecordTypeNameField
         {
             get
             {

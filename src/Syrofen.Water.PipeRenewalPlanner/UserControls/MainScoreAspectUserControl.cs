@@ -221,7 +221,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.UserControls
 			scoreMappingUserControl.SelectedDomainElementField = curField as IDomainField;
 			lvem.NotifyFormatChanged();
 			scoreMappingUserControl.SelectedDomainElementField = (IDomainField)MainScoreAspectUserControlModel.MainScoreAspectEditorModel.SelectedDomainElementField;
-			scoreMappingUserControl.RefreshActivScoreMap(true);
+			scoreMappingUserControl.RefreshActiveScoreMap(true);
 			scoreMappingUserControl.RefreshBindings(curField);
 			scoreMappingUserControl.Visible = true;
 			RefreshBoundControls();
@@ -310,7 +310,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.UserControls
 			else
 				scoreMappingUserControl.FieldDataType = FieldDataType.NOT_SUPPORTED;
 			scoreMappingUserControl.SelectedDomainElementField = (IDomainField)MainScoreAspectUserControlModel.MainScoreAspectEditorModel.SelectedDomainElementField;
-			scoreMappingUserControl.RefreshActivScoreMap(true);
+			scoreMappingUserControl.RefreshActiveScoreMap(true);
 			scoreMappingUserControl.RefreshBindings(curField);
 			lvem.ResetFieldNameProperty();
 			RefreshBoundControls();

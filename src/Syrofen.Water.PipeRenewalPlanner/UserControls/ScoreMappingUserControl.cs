@@ -111,7 +111,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.UserControls
 			BindScoreMap(field, false);
 		}
 
-		public void RefreshActivScoreMap(bool reset)
+		public void RefreshActiveScoreMap(bool reset)
 		{
 			BindScoreMap(SelectedDomainElementField, reset);
 		}
