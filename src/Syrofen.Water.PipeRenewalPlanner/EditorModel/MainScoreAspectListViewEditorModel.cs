@@ -98,7 +98,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
 				}
 				else
 				{
-					( (MainScoreDynamicUnitizedDomainFieldDefinition)FieldDefinitionNamed("MainScoreAspect_Minimum") ).SetFieldStorageUnit(0, numericformatter);
+					( (MainScoreDynamicUnitizedDomainFieldDefinition)FieldDefinitionNamed("MainScoreAspect_Minimum") ).SetFieldStorageUnit(UnitConversionManager.UnitIndex.Unassigned, numericformatter);
 				}
 
 				( (MainScoreDynamicUnitizedDomainFieldDefinition)FieldDefinitionNamed("MainScoreAspect_Minimum") ).SetNumericFormatter(numericformatter);
@@ -110,7 +110,7 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
 				}
 				else
 				{
-					( (MainScoreDynamicUnitizedDomainFieldDefinition)FieldDefinitionNamed("MainScoreAspect_Maximum") ).SetFieldStorageUnit(0, numericformatter);
+					( (MainScoreDynamicUnitizedDomainFieldDefinition)FieldDefinitionNamed("MainScoreAspect_Maximum") ).SetFieldStorageUnit(UnitConversionManager.UnitIndex.Unassigned, numericformatter);
 				}
 
 				( (MainScoreDynamicUnitizedDomainFieldDefinition)FieldDefinitionNamed("MainScoreAspect_Maximum") ).SetNumericFormatter(numericformatter);

@@ -655,8 +655,8 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel {
 		}
 
 		private bool StubLengthReadOnly(Framework.Adapting.IFieldDefinition fd, int id) {
-			Framework.Adapting.IDomainFieldDefinition IgnoreShortStubsTypeFieldDefinition = FieldDefinitionNamed("CriticalitySegmentType") as Framework.Adapting.IDomainFieldDefinition;
-			int value = (int)IgnoreShortStubsTypeFieldDefinition.GetValue(id);
+			Framework.Adapting.IDomainFieldDefinition segmentTypeFieldDefinition = FieldDefinitionNamed("CriticalitySegmentType") as Framework.Adapting.IDomainFieldDefinition;
+			int value = (int)segmentTypeFieldDefinition.GetValue(id);
 
 			return (value > 0);
 		}

@@ -352,8 +352,8 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
 		{
 			if ((MainScoreID > 0) && Manager.DomainDataSet.Exists(MainScoreID))
 			{
-                IField AspectCollectionField = Manager.DomainDataSet.FieldManager.SupportElementField(FieldsMainScore.AspectSummaryCollection.ToString(), SupportElementRecordType.MainScore.ToString());
-                ICollectionFieldListManager aspectManager = (ICollectionFieldListManager)AspectCollectionField.GetValue(MainScoreID);
+                IField aspectCollectionField = Manager.DomainDataSet.FieldManager.SupportElementField(FieldsMainScore.AspectSummaryCollection.ToString(), SupportElementRecordType.MainScore.ToString());
+                ICollectionFieldListManager aspectManager = (ICollectionFieldListManager)aspectCollectionField.GetValue(MainScoreID);
                 IField idField = aspectManager.Field(FieldsMainScoreAggregation.AspectSummaryCollection_AspectID.ToString());
 				IField useField = aspectManager.Field(FieldsMainScoreAggregation.AspectSummaryCollection_UseAspect.ToString());
 				FilterContextCollection filterContexts = new FilterContextCollection();
@@ -448,8 +448,8 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel
         {
             if (MainScoreID > 0 && Manager.DomainDataSet.Exists(MainScoreID))
             {
-                IField velocityField = Manager.DomainDataSet.FieldManager.SupportElementField(FieldsMainScore.CapacityScoreType.ToString(), SupportElementRecordType.MainScore.ToString());
-                return ((int)velocityField.GetValue(MainScoreID) == 0);
+                IField capacityScoreTypeField = Manager.DomainDataSet.FieldManager.SupportElementField(FieldsMainScore.CapacityScoreType.ToString(), SupportElementRecordType.MainScore.ToString());
+                return ((int)capacityScoreTypeField.GetValue(MainScoreID) == 0);
             }
 
             return true;

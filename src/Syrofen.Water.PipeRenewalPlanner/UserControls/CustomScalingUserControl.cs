@@ -75,10 +75,10 @@ namespace Syrofen.Water.PipeRenewalPlanner.UserControls
       {
          ImageList imageList = new ImageList();
 
-         imageList.Images.Add(( Icon )GraphicResourceManager.Current[ "new" ]);
-         imageList.Images.Add(( Icon )GraphicResourceManager.Current[ "delete" ]);
-         imageList.Images.Add(( Icon )GraphicResourceManager.Current[ "colorcodinginitialize" ]);
-         imageList.Images.Add(( Icon )GraphicResourceManager.Current[ "reset" ]);
+         imageList.Images.Add(GraphicResourceManager.Current[ "new" ]);
+         imageList.Images.Add(GraphicResourceManager.Current[ "delete" ]);
+         imageList.Images.Add(GraphicResourceManager.Current[ "colorcodinginitialize" ]);
+         imageList.Images.Add(GraphicResourceManager.Current[ "reset" ]);
 
          toolStripScoreMap.ImageList = imageList;
 

@@ -251,8 +251,8 @@ namespace Syrofen.Water.PipeRenewalPlanner.UserControls
 				scoreMappingUserControl.Visible = true;
 			if (((MainScoreRangeUnitsChangedEventArgs)e).ResetMinMax && e.ShowMinMax)
 			{
-				fdcMin.FieldDefinition.Value = (double)0;
-				fdcMax.FieldDefinition.Value = (double)0;
+				fdcMin.FieldDefinition.Value = 0.0;
+				fdcMax.FieldDefinition.Value = 0.0;
 				fdcMin.RefreshControls();
 				fdcMax.RefreshControls();
 			}

@@ -55,14 +55,14 @@ namespace Syrofen.Water.PipeRenewalPlanner.EditorModel.Collections
 				else
 				{
 					double interval = ( max - min ) / steps;
-					double weight = 100.0 / ( steps - 1 );
-					weight = d_score.NumericConversionHandler.ViewDoubleFromStorageDouble( weight );
+					double scoreStep = 100.0 / ( steps - 1 );
+					scoreStep = d_score.NumericConversionHandler.ViewDoubleFromStorageDouble( scoreStep );
 
 					for ( int i = 0; i < steps; i++ )
 					{
 						liIdx = AddNew();
 						d_criticality.SetValueAt( liIdx , d_criticality.NumericConversionHandler.StorageDoubleFromViewDouble( min + ( i + 1 ) * interval ));
-						d_score.SetValue( liIdx, d_score.NumericConversionHandler.StorageDoubleFromViewDouble( i * weight ) );
+						d_score.SetValue( liIdx, d_score.NumericConversionHandler.StorageDoubleFromViewDouble( i * scoreStep ) );
 					}
 				}
 			}
