@@ -13,12 +13,7 @@ namespace Syrofen.Framework.Application
 		ApplicationUserInterface UserInterface { get; }
 	}
 
-	public interface IProjectApplicationModel
-	{
-		ProjectManager ProjectManager { get; }
-	}
-
-	public class DomainApplicationModel : IApplicationModel, IProjectApplicationModel
+	public class DomainApplicationModel : IApplicationModel
 	{
 		// The host application's own product; the licence server stand-in grants nothing to it either.
 		private const int HostProductId = 1000;
